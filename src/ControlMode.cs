@@ -1,0 +1,5 @@
+public enum ControlMode
+{
+	simple = 1,
+    touch = 2
+}

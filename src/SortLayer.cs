@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SortLayer : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
