@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Photon;
-using Photon.Chat.Demo;
-using ExitGames.Demos.DemoAnimator;
 using System;
 
 

@@ -24,9 +24,9 @@ public class LoadInfo : MonoBehaviour {
         PlayerPrefs.SetString("LoadMap",name_Load.text);
         if (!PhotonNetwork.offlineMode && PhotonNetwork.insideLobby)
         {
-            Lobby.Instance.m_GameMap = GameMapLoad();
+            PhotonMultiplayer.Instance.m_GameMap = GameMapLoad();
             SavesAllFunctions.Local = false;
-            Lobby.Instance.CreateRoom();
+            PhotonMultiplayer.Instance.CreateRoom();
         }
         else
         {

@@ -63,7 +63,7 @@ public class PhotonMultiplayer : MonoBehaviour
 		}
 		else
 			EnterName();
-		if (ObscuredPrefs.HasKey("ADMIN1") && ObscuredPrefs.GetInt("ADMIN1") == 1)
+		if (ObscuredPrefs.HasKey("ADMIN") && ObscuredPrefs.GetInt("ADMIN") == 1)
 		{
 			PlayerCountSlider.maxValue = 30;
 		}

@@ -36,7 +36,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 	[Header("Player Weapons")]
 	public GameObject AllWeapons;
 	public int m_CurrentWeapon = 0;
-	public WeaponPlayer[] Weapons;
+	public WeaponFunction[] Weapons;
 	[HideInInspector]
 	public int currentSkinsPlayer;
 	[HideInInspector]
@@ -213,7 +213,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 			}
 		}
 
-		if (CrossPlatformInputManager.GetButtonDown ("AIM") && Weapons [m_CurrentWeapon].WeaponStatus == WeaponPlayer.WeaponState.Sniper && !s_PlayerOthers.c_CanvasPlayer.ToolsMenuCanvas.activeSelf) 
+		if (CrossPlatformInputManager.GetButtonDown ("AIM") && Weapons [m_CurrentWeapon].WeaponStatus == WeaponFunction.WeaponState.Sniper && !s_PlayerOthers.c_CanvasPlayer.ToolsMenuCanvas.activeSelf) 
 		{
 			b_WeaponZoom = !b_WeaponZoom;
 			c_FPSControl.changePricel.AWPZoom (b_WeaponZoom);
@@ -614,6 +614,8 @@ public class PlayerSetup : Photon.MonoBehaviour
 		case WeaponState.Pistol:
 		case WeaponState.Sniper:
 		case WeaponState.Bazooka:
+		case WeaponState.Melle:
+		case WeaponState.BuildGun:
 			s_PlayerShooter.UpdatePlayerShooter ();
 			break;
 		}
@@ -643,7 +645,9 @@ public class PlayerSetup : Photon.MonoBehaviour
 		Automate,
 		Pistol,
 		Sniper,
-		Bazooka
+		Bazooka,
+		Melle,
+		BuildGun
 	}
 
 	public void ChangeWeapon (int Number)
@@ -922,13 +926,19 @@ public class PlayerSetup : Photon.MonoBehaviour
 		s_PlayerOthers.c_CanvasPlayer.YouDontHaveCar.SetActive (false);
 	}
 
-	bool b_ReadyToSpawn = true;
+	public bool b_ReadyToSpawn = true;
 	bool b_ReklamaReload = true;
 
 	IEnumerator ReadyToSpawnObject ()
 	{
 		yield return new WaitForSeconds (0.6f);
 		b_ReadyToSpawn = true;
+	}
+
+	public void StartToNextSpawn ()
+	{
+		b_ReadyToSpawn = false;
+		StartCoroutine (ReadyToSpawnObject ());
 	}
 
 	public void ManagerSpawnObject (string nameObject)
@@ -959,23 +969,39 @@ public class PlayerSetup : Photon.MonoBehaviour
 	[PunRPC]
 	void MessageToSpawnObject (string nameObject, Vector3 objectPos)
 	{
+		MessageToSpawnObject (nameObject, objectPos, this.transform.rotation);
+	}
+
+	[PunRPC]
+	void MessageToSpawnObject (string nameObject, Vector3 objectPos, Quaternion objectRot)
+	{
 		if (string.IsNullOrEmpty (nameObject) || !nameObject.StartsWith ("Props", System.StringComparison.Ordinal)) {
 			return;
 		}
 		if (RoomPropertyFunction.GetItemScore () >= 250) {
 			return;
 		}
-		SpawnObject (nameObject, objectPos);
+		SpawnObjectMasterClient (nameObject, objectPos, objectRot);
 	}
 
 	void SpawnObject (string nameObject, Vector3 objectPos)
 	{
+		SpawnObjectMasterClient (nameObject, objectPos, this.transform.rotation);
+	}
+
+	public void SpawnObjectMasterClient (string nameObject, Vector3 objectPos, Quaternion objectRot)
+	{
 		if (PhotonNetwork.room != null && !PhotonNetwork.offlineMode) {
-			PhotonNetwork.InstantiateSceneObject (nameObject, objectPos, this.transform.rotation, 0, null);
+			PhotonNetwork.InstantiateSceneObject (nameObject, objectPos, objectRot, 0, null);
 			RoomPropertyFunction.AddItemScore ();
 		} else {
-			GameObject vechileCurrent = Instantiate (Resources.Load<GameObject> (nameObject), objectPos, this.transform.rotation) as GameObject;
+			GameObject vechileCurrent = Instantiate (Resources.Load<GameObject> (nameObject), objectPos, objectRot) as GameObject;
 		}
+	}
+
+	public void SpawnObjectPrivate (string nameObject, Vector3 objectPos, Quaternion objectRot)
+	{
+		PhotonNetwork.Instantiate (nameObject, objectPos, objectRot, 0);
 	}
 
 	public void RespawnPlayer ()
@@ -997,7 +1023,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 
 		gameObject.transform.position = Manager.Instance.GetRandomPlayerPosition ();
 		for (int i = 0; i < Weapons.Length; i++) {
-			Weapons [i].WeaponSpecific.boletsСurent = Weapons [i].WeaponSpecific.boletsMax;
+			Weapons [i].RefreshBolets ();
 		}
 
 		m_Rigidbody.drag = 0;

@@ -32,9 +32,16 @@ public class SaveAndLoad : MonoBehaviour
         }
        
     }
+    void Start()
+    {
+        if (SavesAllFunctions.Local || PhotonNetwork.isMasterClient)
+        {
+            LoadLevelOnStart();
+        }
+    }
     private void LoadLevelOnStart()
     {
-        string newScene = PlayerPrefs.GetString("Level");
+        string newScene = PlayerPrefs.GetString("LoadMap");
         if (newScene != string.Empty)
         {
             Load(newScene);

@@ -6,6 +6,8 @@ public class SavesAllFunctions : MonoBehaviour
 	
 	
 	public static bool Local;
+	//1 morning, 2 day, 3 evening, 4 night
+	public int m_TimeDay = 1;
 	/// <summary>
 	/// Instance refers to whichever copy of this component woke most recently.
 	/// </summary>
@@ -13,6 +15,11 @@ public class SavesAllFunctions : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	public void ChangeTimeDay(int timeDay)
+	{
+		m_TimeDay = timeDay;
 	}
 	
 	// Use this for initialization

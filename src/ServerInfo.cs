@@ -10,11 +10,38 @@ public class ServerInfo :MonoBehaviour
 
     public string name;
 
+    public RoomInfo GameRoomInfo;
+    public string Password = string.Empty;
+    public GameObject PasswordImage;
+    public TimeDay TimeDaySprites;
+    public Image TimeDayImage;
+
+    /// <summary>
+    /// Shows the room's time of day: 1 morning, 2 day, 3 evening, 4 night.
+    /// </summary>
+    public void SetTimeDay(int timeDay)
+    {
+        switch (timeDay)
+        {
+            case 1: TimeDayImage.sprite = TimeDaySprites.Morning; break;
+            case 2: TimeDayImage.sprite = TimeDaySprites.Day; break;
+            case 3: TimeDayImage.sprite = TimeDaySprites.Evening; break;
+            case 4: TimeDayImage.sprite = TimeDaySprites.Night; break;
+        }
+    }
+
     /// <summary>
     /// Joins the listed room whose name matches. A full room is passed over without any message.
     /// </summary>
     public void JoinRoom()
     {
+        // A room with a password waits in the password menu until JoinWithPassword brings the typed one.
+        if (Password != string.Empty && PhotonMultiplayer.Instance.PasswrodFieldJoin.text != Password)
+        {
+            PhotonMultiplayer.Instance.serverInfo = this;
+            PhotonMultiplayer.Instance.PasswordMenu.SetActive(true);
+            return;
+        }
         foreach (var room in PhotonNetwork.GetRoomList())
         {
             if (name == room.name)
@@ -23,8 +50,8 @@ public class ServerInfo :MonoBehaviour
                 {
                     PlayerPrefs.SetString("LoadMap", string.Empty);
                     // The listed room must carry Mode and Map as ints, or these casts throw.
-                    Lobby.Instance.m_GameMode = (int)room.customProperties[RoomProperty.Mode];
-                    Lobby.Instance.m_GameMap = (int)room.customProperties[RoomProperty.Map];
+                    PhotonMultiplayer.Instance.m_GameMode = (int)room.customProperties[RoomProperty.Mode];
+                    PhotonMultiplayer.Instance.m_GameMap = (int)room.customProperties[RoomProperty.Map];
                     PhotonNetwork.JoinRoom(name);
                 }
                 break;

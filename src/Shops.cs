@@ -45,8 +45,27 @@ public class Shops : MonoBehaviour {
 
     int takeCurrentPlayer;
 
+    public Image WeaponSprite;
+
+    public void OnAwake()
+    {
+        if (PlayerPrefs.HasKey("CurrentPlayer"))
+        {
+            currentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
+        }
+        takeCurrentPlayer = currentPlayer;
+    }
+
+    public void OnLoadSkin()
+    {
+        for (int i = 0; i < m_PlayerShop.Length; i++)
+        {
+            m_PlayerShop[i].Player.SetActive(i == currentPlayer);
+        }
+    }
+
 	// Use this for initialization
-	void Start ()
+	public void OnStart ()
     {
         m_priceCar.text = m_ShopCars[currentCar].Price.ToString();
         m_pricePlayer.text = m_PlayerShop[currentPlayer].Price.ToString();

@@ -26,11 +26,11 @@ public class FourWayController : MonoBehaviour
         float dot = Vector3.Dot(inputVector, fourWayVector);
 
         // We are going to find the actual four-way direction we're going in by finding the Dot product of the input
-        // vector with all four of our directional vectors and take the one with the lowest dot product.
+        // vector with all four of our directional vectors and take the one with the highest dot product.
         for (int i = 1; i < directionalVectors.Length; i++) 
         {
             float subDot = Vector3.Dot(inputVector, directionalVectors[i]);
-            if (subDot < dot)
+            if (subDot > dot)
             {
                 fourWayVector = directionalVectors[i];
                 dot = subDot;

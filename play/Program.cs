@@ -1,0 +1,112 @@
+// The start: loads the splash scene and feeds the game typed commands from standard input, one a line.
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Host.Reset();
+        Game.Register();
+        SceneManager.LoadScene(0);
+        string line;
+        while (!Host.QuitRequested && (line = Console.ReadLine()) != null) Commands.Run(line);
+    }
+}
+
+// wait SECONDS | key KEYCODE | hold KEYCODE on|off | button NAME | axis NAME VALUE | click OBJECT METHOD [ARG] | type OBJECT TEXT | show OBJECT
+// key and button press for one frame and run that frame; click and type act at once; only wait runs time.
+public static class Commands
+{
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    public static void Run(string line)
+    {
+        var w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return;
+        string a = w.Length > 1 ? w[1] : null, rest = w.Length > 2 ? w[2] : null;
+        switch (w[0])
+        {
+            case "wait": Host.Run(float.Parse(a, Inv)); break;
+            case "key": if (Key(a, out var k)) { Host.PressKey(k); Host.Frame(); } break;
+            case "hold": if (Key(a, out var h)) Host.HoldKey(h, rest != "off"); break;
+            case "button": Host.PressButton(a); Host.Frame(); break;
+            case "axis": Host.SetAxis(a, float.Parse(rest, Inv)); break;
+            case "click": Click(a, rest); break;
+            case "type":
+                var field = Find(a)?.GetComponent<InputField>();
+                if (field == null) Console.WriteLine("no input field " + a); else field.text = rest ?? "";
+                break;
+            case "show": Show(a); break;
+            default: Console.WriteLine("unknown command: " + line); break;
+        }
+    }
+
+    static bool Key(string name, out KeyCode k)
+    {
+        if (Enum.TryParse(name, true, out k)) return true;
+        Console.WriteLine("unknown key " + name);
+        return false;
+    }
+
+    // Active objects first, then inactive ones.
+    public static GameObject Find(string name)
+    {
+        if (name == null) return null;
+        var go = GameObject.Find(name);
+        if (go != null) return go;
+        foreach (var t in Host.AllComponents<Transform>(true)) if (t.name == name) return t.gameObject;
+        return null;
+    }
+
+    // What a UI button does: a public handler on a component of the named active object.
+    static void Click(string obj, string rest)
+    {
+        var go = GameObject.Find(obj ?? "");
+        if (go == null) { Console.WriteLine("no active object " + obj); return; }
+        var p = (rest ?? "").Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (p.Length == 0) { Console.WriteLine("click needs a method"); return; }
+        string arg = p.Length > 1 ? p[1] : null;
+        foreach (var c in go.GetComponents<MonoBehaviour>())
+            foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var ps = m.GetParameters();
+                if (m.Name != p[0] || ps.Length != (arg == null ? 0 : 1)) continue;
+                var args = arg == null ? new object[0] : new[] { Arg(arg, ps[0].ParameterType) };
+                if (args.Length == 1 && args[0] == null) continue;
+                try { m.Invoke(c, args); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                return;
+            }
+        Console.WriteLine("no method " + p[0] + (arg == null ? "()" : "(" + arg + ")") + " on " + obj);
+    }
+
+    static object Arg(string a, Type t)
+    {
+        if (t == typeof(int)) return int.TryParse(a, NumberStyles.Integer, Inv, out int i) ? i : null;
+        if (t == typeof(float)) return float.TryParse(a, NumberStyles.Float, Inv, out float f) ? f : null;
+        if (t == typeof(bool)) return bool.TryParse(a, out bool b) ? b : null;
+        var go = Find(a);
+        if (go != null && t == typeof(GameObject)) return go;
+        if (go != null && typeof(Component).IsAssignableFrom(t)) { var c = go.GetComponent(t); if (c != null) return c; }
+        return t == typeof(string) ? a : null;
+    }
+
+    // The object's active state and position, then one line per UI part of it and its children.
+    static void Show(string name)
+    {
+        var go = Find(name);
+        if (go == null) { Console.WriteLine("no object " + name); return; }
+        var p = go.transform.position;
+        Console.WriteLine(name + (go.activeInHierarchy ? " active" : go.activeSelf ? " active under an inactive parent" : " inactive") + string.Format(Inv, " at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+        foreach (var t in go.GetComponentsInChildren<Transform>(true))
+            foreach (var c in t.GetComponents<UIBehaviour>())
+                if (c is Graphic || c is Selectable)
+                    Console.WriteLine("  " + t.name + ": " + c + (c.enabled ? "" : " (disabled)") + (t.gameObject.activeInHierarchy ? "" : " (hidden)"));
+    }
+}

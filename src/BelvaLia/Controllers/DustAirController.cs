@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace BelvaLia.Controllers
+{
+	public class DustAirController : MonoBehaviour {
+	}
+}

@@ -1,0 +1,8 @@
+using BelvaLia.PhysicsModel;
+
+namespace BelvaLia.Weapons
+{
+    public class WeaponController : ActionModel
+    {
+    }
+}
