@@ -21,8 +21,8 @@ public static class Game
 
     public static void Register()
     {
-        foreach (var (i, n) in new[] { (0, "Default"), (1, "TransparentFX"), (2, "Ignore Raycast"), (4, "Water"), (5, "UI"), (ItemLayer, "Item"), (VehicleLayer, "Vehicle") })
-            Host.SetLayer(i, n);
+        Host.SetLayer(ItemLayer, "Item");
+        Host.SetLayer(VehicleLayer, "Vehicle");
         Host.RegisterPrefab("Player", Player);
         for (int i = 1; i <= 4; i++) { string n = "Car" + i; Host.RegisterPrefab(n, () => Car(n)); }
         Host.RegisterPrefab("Heli1", Heli);
@@ -91,11 +91,9 @@ public static class Game
         t.CrashEffect = Load("Explosion");
     }
 
-    static GameObject Place(string prefab, float x, float y, float z)
+    static void Place(string prefab, float x, float y, float z)
     {
-        var g = (GameObject)Object.Instantiate(Load(prefab), new Vector3(x, y, z), Quaternion.identity);
-        g.name = prefab;
-        return g;
+        Object.Instantiate(Load(prefab), new Vector3(x, y, z), Quaternion.identity).name = prefab;
     }
 
     // ---- prefabs ----

@@ -1,6 +1,7 @@
 // The start: loads the splash scene and feeds the game typed commands from standard input, one a line.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -19,7 +20,7 @@ public static class Program
     }
 }
 
-// wait SECONDS | key KEYCODE | hold KEYCODE on|off | button NAME | axis NAME VALUE | click OBJECT METHOD [ARG] | type OBJECT TEXT | show OBJECT
+// wait SECONDS | key KEYCODE | hold KEYCODE|BUTTON on|off | button NAME | axis NAME VALUE | click OBJECT METHOD [ARG] | type OBJECT TEXT | show OBJECT
 // key and button press for one frame and run that frame; click and type act at once; only wait runs time.
 public static class Commands
 {
@@ -29,12 +30,17 @@ public static class Commands
     {
         var w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0 || w[0].StartsWith("#")) return;
-        string a = w.Length > 1 ? w[1] : null, rest = w.Length > 2 ? w[2] : null;
-        switch (w[0])
+        try { Do(w[0], w.Length > 1 ? w[1] : null, w.Length > 2 ? w[2] : null, line); }
+        catch (Exception e) when (e is FormatException || e is ArgumentNullException) { Console.WriteLine("bad command: " + line); }
+    }
+
+    static void Do(string cmd, string a, string rest, string line)
+    {
+        switch (cmd)
         {
             case "wait": Host.Run(float.Parse(a, Inv)); break;
             case "key": if (Key(a, out var k)) { Host.PressKey(k); Host.Frame(); } break;
-            case "hold": if (Key(a, out var h)) Host.HoldKey(h, rest != "off"); break;
+            case "hold": if (IsKey(a, out var h)) Host.HoldKey(h, rest != "off"); else Host.HoldButton(a, rest != "off"); break;
             case "button": Host.PressButton(a); Host.Frame(); break;
             case "axis": Host.SetAxis(a, float.Parse(rest, Inv)); break;
             case "click": Click(a, rest); break;
@@ -47,32 +53,37 @@ public static class Commands
         }
     }
 
+    static bool IsKey(string name, out KeyCode k) => Enum.TryParse(name, true, out k) && Enum.IsDefined(k) && !char.IsDigit(name[0]);
+
     static bool Key(string name, out KeyCode k)
     {
-        if (Enum.TryParse(name, true, out k)) return true;
+        if (IsKey(name ?? "", out k)) return true;
         Console.WriteLine("unknown key " + name);
         return false;
     }
 
-    // Active objects first, then inactive ones.
+    // Active objects first, then inactive ones under an active root.
     public static GameObject Find(string name)
     {
         if (name == null) return null;
         var go = GameObject.Find(name);
         if (go != null) return go;
-        foreach (var t in Host.AllComponents<Transform>(true)) if (t.name == name) return t.gameObject;
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (t.parent == null)
+                foreach (var c in t.GetComponentsInChildren<Transform>(true))
+                    if (c.name == name) return c.gameObject;
         return null;
     }
 
-    // What a UI button does: a public handler on a component of the named active object.
+    // What a UI button does: a public handler on a component of the named object (active ones first), or on the object itself (SetActive).
     static void Click(string obj, string rest)
     {
-        var go = GameObject.Find(obj ?? "");
-        if (go == null) { Console.WriteLine("no active object " + obj); return; }
+        var go = Find(obj);
+        if (go == null) { Console.WriteLine("no object " + obj); return; }
         var p = (rest ?? "").Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (p.Length == 0) { Console.WriteLine("click needs a method"); return; }
         string arg = p.Length > 1 ? p[1] : null;
-        foreach (var c in go.GetComponents<MonoBehaviour>())
+        foreach (var c in go.GetComponents<Component>().Cast<object>().Append(go))
             foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
                 var ps = m.GetParameters();
@@ -107,6 +118,10 @@ public static class Commands
         foreach (var t in go.GetComponentsInChildren<Transform>(true))
             foreach (var c in t.GetComponents<UIBehaviour>())
                 if (c is Graphic || c is Selectable)
-                    Console.WriteLine("  " + t.name + ": " + c + (c.enabled ? "" : " (disabled)") + (t.gameObject.activeInHierarchy ? "" : " (hidden)"));
+                {
+                    string s = c.ToString();
+                    if (!c.enabled && !s.EndsWith("(disabled)")) s += " (disabled)";
+                    Console.WriteLine("  " + t.name + ": " + s + (t.gameObject.activeInHierarchy ? "" : " (hidden)"));
+                }
     }
 }

@@ -1,0 +1,33 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void SplashReachesTheMenuAndASinglePlayerMapSpawnsThePlayer()
+    {
+        Sandbox.Start(0);
+        var menu = Sandbox.Play("wait 5", "show PlayerNameInputField");
+        Assert.Contains("PlayerNameInputField", menu);
+        var map = Sandbox.Play("click PhotonMultiplayer LoadingSingleScene 1", "wait 1", "show Player(Clone)");
+        Assert.Contains("Player(Clone) active", map);
+        Assert.Contains("Slider 100", map);
+    }
+
+    [Fact]
+    public void PlayProgramRunsACommandScript()
+    {
+        var dll = Path.Combine(System.AppContext.BaseDirectory, "Play.dll");
+        var psi = new ProcessStartInfo("dotnet", "\"" + dll + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Path.GetTempPath() };
+        using var p = Process.Start(psi);
+        p.StandardInput.WriteLine("wait 5");
+        p.StandardInput.WriteLine("show MainButtonPanel");
+        p.StandardInput.WriteLine("click Menu ExitGame");
+        p.StandardInput.Close();
+        var output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        Assert.Contains("MainButtonPanel", output);
+        Assert.Contains("PlayButton: Button", output);
+    }
+}
