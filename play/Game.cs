@@ -25,7 +25,7 @@ public static class Game
         Host.SetLayer(VehicleLayer, "Vehicle");
         Host.RegisterPrefab("Player", Player);
         for (int i = 1; i <= 4; i++) { string n = "Car" + i; Host.RegisterPrefab(n, () => Car(n)); }
-        Host.RegisterPrefab("Heli1", Heli);
+        foreach (var n in new[] { "Heli1", "Helicopter1" }) Host.RegisterPrefab(n, () => Heli(n)); // Helicopter1: the name of its ownership key
         Host.RegisterPrefab("Props1", () => Props("Props1"));
         Host.RegisterPrefab("FreeCar", () => Go("FreeCar").AddComponent<FreeCar>().gameObject);
         Host.RegisterPrefab("HeliPhysics", HeliPhysics);
@@ -121,9 +121,9 @@ public static class Game
         return c;
     }
 
-    static GameObject Heli()
+    static GameObject Heli(string name)
     {
-        var h = Body("Heli1", "Helicopter", VehicleLayer, new Vector3(3, 2.5f, 9), 800);
+        var h = Body(name, "Helicopter", VehicleLayer, new Vector3(3, 2.5f, 9), 800);
         var heli = h.AddComponent<HellicopterFunctions>();
         Seats(heli, 2, 400);
         heli.allSources = Go("Sounds", h.transform);
@@ -311,13 +311,13 @@ public static class Game
         zoom.AllWeapon = all;
         ps.c_FPSControl = new FirstPersonCharacter { FirstPersonChar = fp, HandFirst = Go("HandFirst", fp.transform, 0.3f, -0.3f, 0.5f), anim_First = fpAnim, m_PlayerShooter = Shooter(fp, ps, impact), changePricel = zoom, baseMesh = arms };
 
-        // weapons: keys 1-4 pick them
+        // weapons: keys 1-4 pick the first four, PlayerSetup.ChangeWeapon (the weapon panel) any
         var gun = Weapon<WeaponFunction>(all.transform, icons, fpAnim, "GravyGun", State.GravyGun, 1);
         var gunEnd = Ui<LineRenderer>(gun.transform, "GunEnd");
         gunEnd.enabled = false;
         gunEnd.transform.localPosition = new Vector3(0, 0, 0.6f);
         gravy.gunEnd = gunEnd.transform;
-        var rifle = Weapon<WeaponRifle>(all.transform, icons, fpAnim, "Rifle", State.Sniper, 5);
+        var rifle = Weapon<WeaponRifle>(all.transform, icons, fpAnim, "Rifle", State.Automate, 5);
         Gun(rifle, 34, 10);
         rifle.dispersion = 2;
         rifle.recoil = 1;
@@ -327,7 +327,10 @@ public static class Game
         knife.AudiosSourceMelle = knife.gameObject.AddComponent<AudioSource>();
         knife.MelleSpecifitaion = new WeaponMelleSpecifitaion { Damage = 50, Radious = 2.5f };
         knife.MelleSound = knife.WeaponSkins[0].FireClip;
-        ps.Weapons = new WeaponFunction[] { gun, rifle, shotgun, knife };
+        var sniper = Weapon<WeaponRifle>(all.transform, icons, fpAnim, "Sniper", State.Sniper, 6);
+        Gun(sniper, 90, 5);
+        var build = Weapon<WeaponFunction>(all.transform, icons, fpAnim, "BuildGun", State.BuildGun, 1);
+        ps.Weapons = new WeaponFunction[] { gun, rifle, shotgun, knife, sniper, build };
 
         GameObject Panel(string n, Transform parent = null) => Go(n, parent ?? u, false);
         ps.c_EscapeMenu = new EscapeMenu { PlayerCanvas = pc.gameObject, CanvasRestart = Panel("CanvasRestart"), CanvasCarController = Panel("CanvasCarController"), CanvasHelliController = Panel("CanvasHelliController"), ObjectCanvasOther = Panel("ObjectCanvasOther") };
@@ -349,8 +352,9 @@ public static class Game
             YouKicked = Txt(u, "YouKicked", "You were kicked", false).gameObject, SaveMenuCanvas = save.gameObject, SaveNameText = Txt(save, "SaveNameText"),
             YouDontHaveCar = Txt(u, "YouDontHaveCar", "You don't have this vehicle", false).gameObject, TextPlayerName = Txt(nameTag.transform, "TextPlayerName").gameObject,
         };
-        admin.MoneyForPlayerText = Txt(room, "MoneyForPlayerText");
-        admin.ObjectForPlayerText = Txt(room, "ObjectForPlayerText");
+        Text Field(string n) { var f = Ui<InputField>(room, n.Replace("Text", "Field")); return f.textComponent = Txt(f.transform, n); }
+        admin.MoneyForPlayerText = Field("MoneyForPlayerText");
+        admin.ObjectForPlayerText = Field("ObjectForPlayerText");
         return p;
     }
 
@@ -399,6 +403,8 @@ public static class Game
         Txt(settings, "GraphicsTab", "Graphics");
         set.SensivitySlider = Sld(settings, "SensivitySlider", 0.1f, 10, 1.5f);
         set.currentSensivity = Txt(settings, "SensivityText", "1.5");
+        set.AudioSlider.onValueChanged.AddListener(set.ChangeSound); // the sliders' handlers, as the scene wires them
+        set.SensivitySlider.onValueChanged.AddListener(v => set.ChangeSensivity());
         set.FlagsObjects = new[] { flag, Img(settings, "FlagImage") };
         Go("LocalManager").AddComponent<LocalManager>().Flags = new[] { Spr("FlagEnglish"), Spr("FlagRussian") };
 
@@ -434,7 +440,13 @@ public static class Game
         net.TimeDropdown = Drop(lobby, "TimeDropdown", new[] { "Morning", "Day", "Evening", "Night" });
         net.PlayerCountSlider = Sld(lobby, "PlayerCountSlider", 2, 10.4f, 4);
         net.PlayerCountTextSlider = Txt(lobby, "PlayerCountText", "4");
-        Sld(lobby, "PropsCountSlider", 0, 250, 250);
+        var propsSlider = Sld(lobby, "PropsCountSlider", 0, 250, 250);
+        // the lobby controls call their handlers as the scene's onValueChanged lists do
+        net.GameModDropDown.onValueChanged.AddListener(v => net.ChangeGameMode());
+        foreach (var d in new[] { net.FreeDropDown, net.BunyHopDropDown, net.DeathMachDropDown }) d.onValueChanged.AddListener(v => net.ChangeGameMap());
+        net.TimeDropdown.onValueChanged.AddListener(v => net.ChangeTimeDay());
+        net.PlayerCountSlider.onValueChanged.AddListener(net.ChangeMaxPlayerInRoomSlider);
+        propsSlider.onValueChanged.AddListener(net.ChangeMaxPropsInRoomSlider);
         net.PropsCountTextSlider = Txt(lobby, "PropsCountText", "250");
         net.PlayersInLobby = Txt(lobby, "PlayersInLobby", "0");
         net.ServerInfo = Load("ServerRow");
@@ -467,6 +479,7 @@ public static class Game
     static void Map(string map)
     {
         Go("Ground", null, 0, -0.5f, 0).AddComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
+        Go("Wall", null, 0, 2, -12).AddComponent<BoxCollider>().size = new Vector3(40, 4, 1);
         var border = Go("Border", null, 0, -60, 0);
         var box = border.AddComponent<BoxCollider>();
         box.size = new Vector3(3000, 100, 3000);
@@ -524,5 +537,15 @@ public static class Game
         bf.BikeAnimation = pose;
         bf.allSources = Go("Sounds", bike.transform);
         bf.PlayerSkins = new GameObject[0];
+
+        if (!map.StartsWith("dm_")) return;
+        // the DeathMatch map's shield: its owner toggles the mesh (named as the weapons' rays expect) with a warning sound
+        var shield = Go("ShieldField", null, 0, 0, -8);
+        shield.AddComponent<PhotonView>();
+        var field = shield.AddComponent<SheldField>();
+        field.audioSource = new[] { shield.AddComponent<AudioSource>() };
+        field.audioSource[0].clip = Clip("ShieldWarning");
+        field.MeshGameObject = Go("ShieldFieldDM", shield.transform);
+        field.MeshGameObject.AddComponent<BoxCollider>().size = new Vector3(12, 4, 0.2f);
     }
 }

@@ -21,6 +21,8 @@ public static class Program
 }
 
 // wait SECONDS | key KEYCODE | hold KEYCODE|BUTTON on|off | button NAME | axis NAME VALUE | click OBJECT METHOD [ARG] | type OBJECT TEXT | show OBJECT
+// room NAME MODE MAP TIME PLAYERS MAX [PASSWORD]: another client's room on the server, with the properties its CreateRoom gives
+// remote NAME join [SKIN] | remote NAME leave | remote NAME rpc OBJECT METHOD [ARG]: another client in the current room: joins with his avatar (named NAME), leaves, or sends an RPC on OBJECT's view
 // key and button press for one frame and run that frame; click and type act at once; only wait runs time.
 public static class Commands
 {
@@ -42,36 +44,65 @@ public static class Commands
             case "key": if (Key(a, out var k)) { Host.PressKey(k); Host.Frame(); } break;
             case "hold": if (IsKey(a, out var h)) Host.HoldKey(h, rest != "off"); else Host.HoldButton(a, rest != "off"); break;
             case "button": Host.PressButton(a); Host.Frame(); break;
-            case "axis": Host.SetAxis(a, float.Parse(rest, Inv)); break;
+            case "axis": // the name may hold spaces ("Mouse Y"): the value is the last word
+                var ax = (a + " " + rest).Trim(); int sp = ax.LastIndexOf(' ');
+                Host.SetAxis(sp < 0 ? a : ax[..sp], float.Parse(sp < 0 ? null : ax[(sp + 1)..], Inv)); break;
             case "click": Click(a, rest); break;
             case "type":
                 var field = Find(a)?.GetComponent<InputField>();
                 if (field == null) Console.WriteLine("no input field " + a); else field.text = rest ?? "";
                 break;
             case "show": Show(a); break;
+            case "room":
+                var r = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (r.Length < 7) { Console.WriteLine("bad command: " + line); break; }
+                var props = new ExitGames.Client.Photon.Hashtable { { "C1", int.Parse(r[2]) }, { "C0", int.Parse(r[3]) }, { "TimeDay", int.Parse(r[4]) }, { "Password", r.Length > 7 ? r[7] : "" },
+                    { "MaxProps", 250 }, { "CurrentProps", 0 }, { "FriendlyFire", true }, { "Buildin", true } };
+                PhotonServer.AddRoom(r[1], int.Parse(r[6]), props, int.Parse(r[5]));
+                break;
+            case "remote": Remote(a, (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
             default: Console.WriteLine("unknown command: " + line); break;
         }
+    }
+
+    static void Remote(string nick, string[] w)
+    {
+        var p = PhotonNetwork.playerList.FirstOrDefault(x => !x.isLocal && x.name == nick);
+        if (PhotonNetwork.room == null) Console.WriteLine("not in a room");
+        else if (w.Length > 0 && w[0] == "join")
+        {
+            if (p == null) p = PhotonServer.AddPlayer(nick);
+            var pos = Manager.Instance != null ? Manager.Instance.GetRandomPlayerPosition() : Vector3.zero;
+            PhotonServer.Instantiate(p, "Player", pos, Quaternion.identity, new object[] { w.Length > 1 ? int.Parse(w[1]) : 0, false }).name = nick;
+        }
+        else if (p == null) Console.WriteLine("no remote player " + nick);
+        else if (w.Length > 0 && w[0] == "leave") PhotonServer.RemovePlayer(p);
+        else if (w.Length > 2 && w[0] == "rpc" && Find(w[1])?.GetComponent<PhotonView>() is PhotonView v)
+            PhotonServer.Rpc(p, v, w[2], w.Skip(3).Select(x => int.TryParse(x, out int i) ? (object)i : x).ToArray());
+        else Console.WriteLine("bad remote command: " + nick + " " + string.Join(" ", w));
     }
 
     static bool IsKey(string name, out KeyCode k) => Enum.TryParse(name, true, out k) && Enum.IsDefined(k) && !char.IsDigit(name[0]);
 
     static bool Key(string name, out KeyCode k)
     {
-        if (IsKey(name ?? "", out k)) return true;
+        if (IsKey(name ?? "", out k) || name?.Length == 1 && char.IsDigit(name[0]) && Enum.TryParse("Alpha" + name, out k)) return true;
         Console.WriteLine("unknown key " + name);
         return false;
     }
 
-    // Active objects first, then inactive ones under an active root.
+    // Active objects first, then inactive ones under an active root; NAME#N is the N-th object of that name in hierarchy order (rows of a list).
     public static GameObject Find(string name)
     {
         if (name == null) return null;
-        var go = GameObject.Find(name);
+        int at = name.LastIndexOf('#'), n = 1;
+        if (at > 0 && int.TryParse(name[(at + 1)..], out n)) name = name[..at]; else n = 1;
+        var go = n == 1 ? GameObject.Find(name) : null;
         if (go != null) return go;
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
             if (t.parent == null)
                 foreach (var c in t.GetComponentsInChildren<Transform>(true))
-                    if (c.name == name) return c.gameObject;
+                    if (c.name == name && --n == 0) return c.gameObject;
         return null;
     }
 

@@ -133,6 +133,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 					}
 				}
 			}
+			currentSkinsPlayer = m_currentSkinPlayer;
 		}
 		else if (!photonView.isMine)
 		{

@@ -86,6 +86,7 @@ namespace UnityEngine.UI
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         string m_Text = "";
         public int characterLimit;
+        public Text textComponent;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
         public string text
@@ -97,6 +98,7 @@ namespace UnityEngine.UI
                 if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
                 if (value == m_Text) return;
                 m_Text = value;
+                if (textComponent != null) textComponent.text = value;
                 onValueChanged.Invoke(value);
             }
         }

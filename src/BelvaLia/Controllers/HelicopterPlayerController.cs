@@ -156,6 +156,11 @@ namespace BelvaLia.Controllers
 			{
 				HelicopterSound.ProgressAudio(model.EngineValue);
 			}
+
+			if (ExhaustController != null)
+			{
+				ExhaustController.VisualizeExhaustAir(model.EngineValue);
+			}
 		}
 
 		public void VisualiseAudioEffect()
