@@ -39,9 +39,6 @@ public class ItemFunctions : Photon.MonoBehaviour
     /// Компонент SitDownItem
     /// </summary>
     public SitDownItem s_SitDownItem;
-    /// <summary>
-    /// Блок для BuildGun: смещение центра по up и размер шага
-    /// </summary>
     public bool isBuild;
     public float deltaY;
     public Vector3 sizeSpawn;

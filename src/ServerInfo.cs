@@ -16,9 +16,6 @@ public class ServerInfo :MonoBehaviour
     public TimeDay TimeDaySprites;
     public Image TimeDayImage;
 
-    /// <summary>
-    /// Shows the room's time of day: 1 morning, 2 day, 3 evening, 4 night.
-    /// </summary>
     public void SetTimeDay(int timeDay)
     {
         switch (timeDay)
@@ -35,7 +32,6 @@ public class ServerInfo :MonoBehaviour
     /// </summary>
     public void JoinRoom()
     {
-        // A room with a password waits in the password menu until JoinWithPassword brings the typed one.
         if (Password != string.Empty && PhotonMultiplayer.Instance.PasswrodFieldJoin.text != Password)
         {
             PhotonMultiplayer.Instance.serverInfo = this;

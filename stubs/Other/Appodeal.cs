@@ -19,16 +19,13 @@ namespace AppodealAds.Unity.Common
     public interface IInterstitialAdListener
     {
         void onInterstitialLoaded();
-        void onInterstitialFailedToLoad();
         void onInterstitialShown();
         void onInterstitialClosed();
-        void onInterstitialClicked();
     }
 
     public interface ISkippableVideoAdListener
     {
         void onSkippableVideoLoaded();
-        void onSkippableVideoFailedToLoad();
         void onSkippableVideoShown();
         void onSkippableVideoFinished();
         void onSkippableVideoClosed();
@@ -37,7 +34,6 @@ namespace AppodealAds.Unity.Common
     public interface IRewardedVideoAdListener
     {
         void onRewardedVideoLoaded();
-        void onRewardedVideoFailedToLoad();
         void onRewardedVideoShown();
         void onRewardedVideoFinished(int amount, string name);
         void onRewardedVideoClosed();

@@ -10,7 +10,7 @@ namespace SA.Common.Models
     }
 }
 
-public enum GPConnectionState { STATE_UNCONFIGURED, STATE_CONNECTING, STATE_CONNECTED, STATE_DISCONNECTED }
+public enum GPConnectionState { STATE_UNCONFIGURED, STATE_CONNECTED, STATE_DISCONNECTED }
 
 public enum GP_ConnectionResultCode { SUCCESS }
 

@@ -6,17 +6,14 @@ public class RCC_CarControllerV3 : MonoBehaviour
 {
     const float MaxSpeed = 160f, Acceleration = 8f, SteerRate = 60f;
     public bool canControl = true;
-    public bool engineRunning = true;
     public float speed;
     Rigidbody body;
 
     void Awake() { body = GetComponent<Rigidbody>(); }
 
-    public void KillOrStartEngine() { engineRunning = !engineRunning; }
-
     void FixedUpdate()
     {
-        speed = Drive(body, canControl && engineRunning ? CrossPlatformInputManager.GetAxis("Vertical") : 0f,
+        speed = Drive(body, canControl ? CrossPlatformInputManager.GetAxis("Vertical") : 0f,
             canControl ? CrossPlatformInputManager.GetAxis("Horizontal") : 0f, MaxSpeed, Acceleration, SteerRate);
     }
 

@@ -16,7 +16,7 @@ namespace ExitGames.Client.Photon
 
 public enum CloudRegionCode { asia, au, cae, eu, jp, sa, us, none }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer }
+public enum PhotonTargets { All, Others, MasterClient, OthersBuffered }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -26,7 +26,6 @@ public class PhotonPlayer
     public readonly bool isLocal;
     public int ID { get; internal set; }
     public string name;
-    public bool isMasterClient => PhotonNetwork.masterClient == this;
 
     internal PhotonPlayer(bool local, int id, string name) { isLocal = local; ID = id; this.name = name; }
 }

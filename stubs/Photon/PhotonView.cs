@@ -51,11 +51,6 @@ public class PhotonView : Photon.MonoBehaviour
             Deliver(methodName, parameters, PhotonNetwork.player);
     }
 
-    public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
-    {
-        PhotonNetwork.sentRpcs.Add(new PhotonServer.SentRpc(this, methodName, targetPlayer, parameters));
-        if (targetPlayer.isLocal) Deliver(methodName, parameters, PhotonNetwork.player);
-    }
 
     internal void Deliver(string method, object[] args, PhotonPlayer sender)
     {
@@ -98,7 +93,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
     public void SendNext(object obj) => data.Add(obj);
     public object ReceiveNext() => data[next++];
     public object[] ToArray() => data.ToArray();

@@ -36,7 +36,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
     }
 
-    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+    public class UnityException : Exception { }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 

@@ -26,13 +26,11 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) => down.Contains(name);
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
         public static float GetAxisRaw(string name) => GetAxis(name);
-        public static Vector3 mousePosition => Host.MousePosition;
         public static Vector2 mouseScrollDelta => new Vector2(0, GetAxis("Mouse ScrollWheel"));
     }
 
     public static partial class Host
     {
-        public static Vector3 MousePosition { get; set; }
         public static void PressKey(KeyCode k) => Input.queued.Add(k);
         public static void HoldKey(KeyCode k, bool held) { if (held) Input.want.Add(k); else Input.want.Remove(k); }
         public static void PressButton(string name) => Input.queued.Add(name);
@@ -58,7 +56,7 @@ namespace UnityEngine
         static void ResetInput()
         {
             foreach (var s in new[] { Input.held, Input.want, Input.down, Input.up, Input.queued, Input.pulsing }) s.Clear();
-            Input.axes.Clear(); MousePosition = Vector3.zero;
+            Input.axes.Clear();
         }
     }
 }

@@ -1,14 +1,12 @@
-// Stand-in for Unity's audio and animator (not the real library): sources keep a record of what they played, clips have a length, animators store parameters.
+// Stand-in for Unity's audio and animator (not the real library): sources keep a record of what they played, animators store parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        int samples, frequency;
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+            new AudioClip { name = name };
     }
 
     public class AudioListener : Behaviour
@@ -25,12 +23,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float pitch = 1f;
         public bool loop;
-        float started = -1f;
 
-        public bool isPlaying => started >= 0 && clip != null && (loop || Time.time - started < clip.length);
-        public void Play() { if (clip == null) return; started = Time.time; Played.Add((this, clip)); }
+        public void Play() { if (clip != null) Played.Add((this, clip)); }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) Played.Add((this, clip)); }
-        public void Stop() => started = -1f;
     }
 
     public class Animator : Behaviour

@@ -114,7 +114,6 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[2];
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class ParticleSystem : Component
@@ -134,7 +133,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
-        public void Apply() { }
         public Color32[] GetPixels32() => Array.ConvertAll(pixels, c => (Color32)c);
         public Color GetPixelBilinear(float u, float v)
         {

@@ -1,9 +1,9 @@
-// Stand-in for Unity's colliders (not the real library): boxes, spheres and capsules as oriented bounds, with ray, overlap and push-out tests.
+// Stand-in for Unity's colliders (not the real library): boxes and capsules as oriented bounds, with ray, overlap and push-out tests.
 using System;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public struct RaycastHit
@@ -19,9 +19,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 relativeVelocity;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
     }
 
     public class Collider2D : Component { }
@@ -39,7 +36,7 @@ namespace UnityEngine
             }
         }
 
-        // World centre, half extents along the rotated axes, rotation (a box; SphereCollider overrides the tests).
+        // World centre, half extents along the rotated axes, rotation (a box).
         internal abstract void Box(out Vector3 c, out Vector3 h, out Quaternion r);
 
         protected void Frame(Vector3 center, Vector3 half, out Vector3 c, out Vector3 h, out Quaternion r)
@@ -50,7 +47,7 @@ namespace UnityEngine
             r = transform.rotation;
         }
 
-        public virtual Bounds bounds
+        public Bounds bounds
         {
             get
             {
@@ -61,7 +58,7 @@ namespace UnityEngine
             }
         }
 
-        public virtual Vector3 ClosestPoint(Vector3 p)
+        public Vector3 ClosestPoint(Vector3 p)
         {
             Box(out var c, out var h, out var r);
             var l = Quaternion.Inverse(r) * (p - c);
@@ -69,7 +66,7 @@ namespace UnityEngine
         }
 
         // Distance along a unit ray to where it enters the shape; a ray starting inside misses.
-        internal virtual bool Ray(Vector3 o, Vector3 d, out float t, out Vector3 n)
+        internal bool Ray(Vector3 o, Vector3 d, out float t, out Vector3 n)
         {
             Box(out var c, out var h, out var r);
             var q = Quaternion.Inverse(r);
@@ -99,11 +96,6 @@ namespace UnityEngine
         internal override void Box(out Vector3 c, out Vector3 h, out Quaternion r) => Frame(center, size * 0.5f, out c, out h, out r);
     }
 
-    public class MeshCollider : Collider
-    {
-        internal override void Box(out Vector3 c, out Vector3 h, out Quaternion r) => Frame(Vector3.zero, Vector3.one * 0.5f, out c, out h, out r);
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
@@ -115,32 +107,6 @@ namespace UnityEngine
             return new Vector3(dir == 0 ? l : radius, dir == 1 ? l : radius, dir == 2 ? l : radius);
         }
         internal override void Box(out Vector3 c, out Vector3 h, out Quaternion r) => Frame(center, Half(radius, height, direction), out c, out h, out r);
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override void Box(out Vector3 c, out Vector3 h, out Quaternion r)
-        {
-            var s = transform.lossyScale;
-            float w = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            c = transform.TransformPoint(center); h = new Vector3(w, w, w); r = Quaternion.identity;
-        }
-        public override Vector3 ClosestPoint(Vector3 p)
-        {
-            Box(out var c, out var h, out _);
-            return (p - c).magnitude <= h.x ? p : c + (p - c).normalized * h.x;
-        }
-        internal override bool Ray(Vector3 o, Vector3 d, out float t, out Vector3 n)
-        {
-            Box(out var c, out var h, out _);
-            var m = o - c;
-            float b = Vector3.Dot(m, d), q = m.sqrMagnitude - h.x * h.x, disc = b * b - q;
-            t = -b - Mathf.Sqrt(Mathf.Max(disc, 0));
-            n = (o + d * t - c).normalized;
-            return q > 0 && disc >= 0 && t >= 0;
-        }
     }
 
     public class CharacterController : Collider

@@ -104,7 +104,6 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 

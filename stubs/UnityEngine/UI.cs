@@ -42,30 +42,17 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
-        public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
-        public override string ToString() => base.ToString() + (isOn ? " on" : " off");
-    }
-
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         float m_Min, m_Max = 1f, m_Value;
-        bool m_Whole;
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue { get => m_Min; set { m_Min = value; Set(m_Value); } }
         public float maxValue { get => m_Max; set { m_Max = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_Whole; set { m_Whole = value; Set(m_Value); } }
         public float value { get => m_Value; set => Set(value); }
         void Set(float v)
         {
             v = Mathf.Clamp(v, m_Min, m_Max);
-            if (m_Whole) v = Mathf.Round(v);
             if (v == m_Value) return;
             m_Value = v;
             onValueChanged.Invoke(v);
@@ -83,12 +70,10 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         string m_Text = "";
         public int characterLimit;
         public Text textComponent;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public string text
         {
             get => m_Text;
@@ -130,7 +115,6 @@ namespace UnityEngine.UI
         }
         string Caption => m_Value < options.Count ? options[m_Value].text : "";
         public void RefreshShownValue() { if (captionText != null) captionText.text = Caption; }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); RefreshShownValue(); }
         public override string ToString() => base.ToString() + $" {value} \"{Caption}\"";
     }

@@ -26,7 +26,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position, delta, pressPosition;
+        public Vector2 position, delta;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
@@ -60,10 +60,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine
 {
-    public interface ICanvasRaycastFilter
-    {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
-    }
+    public interface ICanvasRaycastFilter { }
 
     public class RectTransform : Transform
     {

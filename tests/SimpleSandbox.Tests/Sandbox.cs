@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Starts the game as play/ does: a clean engine with a fresh prefs file, the start's scenes and
 // prefabs (Game.Register), then a scene; commands go through play/'s own Commands.

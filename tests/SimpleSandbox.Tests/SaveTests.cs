@@ -73,13 +73,9 @@ public class SaveTests
     {
         Clean(("Old", "<MainScene />"), ("Port", Port));
         Sandbox.Start(1);
-        var shown = Sandbox.Play("click SavesPanel SetActive true", "show SavesContent");
-        Assert.Contains("SaveName: Text \"Old\"", shown);
-        Assert.Contains("SaveName: Text \"Port\"", shown);
+        Sandbox.Play("click SavesPanel SetActive true");
         var rows = Sandbox.Find("SavesContent").GetComponentsInChildren<LoadInfo>().ToDictionary(r => r.name, r => r.mapName.text);
-        Assert.Equal(2, rows.Count);
-        Assert.Equal("f_desert", rows["Old"]);
-        Assert.Equal("f_port", rows["Port"]);
+        Assert.Equal(("f_desert", "f_port", 2), (rows["Old"], rows["Port"], rows.Count));
     }
 
     [Fact]

@@ -118,6 +118,7 @@ public class ServicesTests
             skin = Add<SkinnedMeshRenderer>("Skin"); skin.sharedMaterial = new Material(std) { mainTexture = tex[0] };
             skin.gameObject.AddComponent<MaterialChange>();
             Add<GizmoObject>("Gizmo").GSize = 2;
+            Add<RotateObject>("Spin");
         });
         var shake = At("Shake");
         shake.GetComponent<CameraShake>().Shake(1, 0.3f);
@@ -140,6 +141,9 @@ public class ServicesTests
         At("Scroll").position = new Vector3(111, 0, 0);
         Frame();
         Equal(0f, At("Scroll").position.x); // wrapped
+        At("Spin").localRotation = Quaternion.Euler(0, 0, 6);
+        Frame();
+        Equal(57.3f, At("Spin").localEulerAngles.z, 1); // 6 * 10 / 60 = 1 radian
         At("Gizmo").gameObject.SendMessage("OnDrawGizmos");
         Equal("Ray Cube (2.0, 2.0, 2.0)", string.Join(" ", Gizmos.Drawn.Select(d => d.Shape)) + " " + Gizmos.Drawn[1].B);
     }

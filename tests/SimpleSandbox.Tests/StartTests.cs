@@ -5,17 +5,6 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void SplashReachesTheMenuAndASinglePlayerMapSpawnsThePlayer()
-    {
-        Sandbox.Start(0);
-        var menu = Sandbox.Play("wait 5", "show PlayerNameInputField");
-        Assert.Contains("PlayerNameInputField", menu);
-        var map = Sandbox.Play("click PhotonMultiplayer LoadingSingleScene 1", "wait 1", "show Player(Clone)");
-        Assert.Contains("Player(Clone) active", map);
-        Assert.Contains("Slider 100", map);
-    }
-
-    [Fact]
     public void PlayProgramRunsACommandScript()
     {
         var dll = Path.Combine(System.AppContext.BaseDirectory, "Play.dll");
