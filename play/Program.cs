@@ -21,6 +21,7 @@ public static class Program
 }
 
 // wait SECONDS | key KEYCODE | hold KEYCODE|BUTTON on|off | button NAME | axis NAME VALUE | click OBJECT METHOD [ARG] | type OBJECT TEXT | show OBJECT
+// pointer OBJECT down|drag|up X Y: a touch on a UI object; cheat: the anti-cheat reports a detection
 // room NAME MODE MAP TIME PLAYERS MAX [PASSWORD]: another client's room on the server, with the properties its CreateRoom gives
 // remote NAME join [SKIN] | remote NAME leave | remote NAME rpc OBJECT METHOD [ARG]: another client in the current room: joins with his avatar (named NAME), leaves, or sends an RPC on OBJECT's view
 // key and button press for one frame and run that frame; click and type act at once; only wait runs time.
@@ -61,6 +62,8 @@ public static class Commands
                 PhotonServer.AddRoom(r[1], int.Parse(r[6]), props, int.Parse(r[5]));
                 break;
             case "remote": Remote(a, (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+            case "pointer": Pointer(a, (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
+            case "cheat": CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.ReportDetection(); break;
             default: Console.WriteLine("unknown command: " + line); break;
         }
     }
@@ -80,6 +83,21 @@ public static class Commands
         else if (w.Length > 2 && w[0] == "rpc" && Find(w[1])?.GetComponent<PhotonView>() is PhotonView v)
             PhotonServer.Rpc(p, v, w[2], w.Skip(3).Select(x => int.TryParse(x, out int i) ? (object)i : x).ToArray());
         else Console.WriteLine("bad remote command: " + nick + " " + string.Join(" ", w));
+    }
+
+    // A touch on a UI object (joystick, touch pad): pointer OBJECT down|drag|up X Y, screen position; drag also sets the delta since the last one.
+    static Vector2 lastPointer;
+    static void Pointer(string obj, string[] w)
+    {
+        var go = Find(obj);
+        if (go == null || w.Length < 3) { Console.WriteLine(go == null ? "no object " + obj : "bad pointer command"); return; }
+        var pos = new Vector2(float.Parse(w[1], Inv), float.Parse(w[2], Inv));
+        var data = new PointerEventData(EventSystem.current) { position = pos, delta = w[0] == "drag" ? pos - lastPointer : Vector2.zero };
+        lastPointer = pos;
+        if (w[0] == "down") ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+        else if (w[0] == "drag") ExecuteEvents.Execute(go, data, ExecuteEvents.dragHandler);
+        else ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+        Host.Frame();
     }
 
     static bool IsKey(string name, out KeyCode k) => Enum.TryParse(name, true, out k) && Enum.IsDefined(k) && !char.IsDigit(name[0]);
