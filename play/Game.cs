@@ -399,8 +399,8 @@ public static class Game
         set.AudioVolumeText = Txt(settings, "AudioVolumeText", "100");
         set.StandartColor = Color.gray;
         set.CurrentOptionText = Txt(settings, "SoundTab", "Sound");
-        Txt(settings, "ControlTab", "Control");
-        Txt(settings, "GraphicsTab", "Graphics");
+        Txt(settings, "ControlTab", "Control").color = set.StandartColor; // tabs not chosen are grey
+        Txt(settings, "GraphicsTab", "Graphics").color = set.StandartColor;
         set.SensivitySlider = Sld(settings, "SensivitySlider", 0.1f, 10, 1.5f);
         set.currentSensivity = Txt(settings, "SensivityText", "1.5");
         set.AudioSlider.onValueChanged.AddListener(set.ChangeSound); // the sliders' handlers, as the scene wires them
@@ -478,6 +478,7 @@ public static class Game
     // Every map: ground, a Border below it, the map's managers, spawn points, and a prop, car, door, chair and bike ahead of the spawn.
     static void Map(string map)
     {
+        Go(map); // named after the map: `show MAP` tells which map is loaded
         Go("Ground", null, 0, -0.5f, 0).AddComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
         Go("Wall", null, 0, 2, -12).AddComponent<BoxCollider>().size = new Vector3(40, 4, 1);
         var border = Go("Border", null, 0, -60, 0);

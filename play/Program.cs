@@ -23,7 +23,7 @@ public static class Program
 // wait SECONDS | key KEYCODE | hold KEYCODE|BUTTON on|off | button NAME | axis NAME VALUE | click OBJECT METHOD [ARG] | type OBJECT TEXT | show OBJECT
 // pointer OBJECT down|drag|up X Y: a touch on a UI object; cheat: the anti-cheat reports a detection
 // room NAME MODE MAP TIME PLAYERS MAX [PASSWORD]: another client's room on the server, with the properties its CreateRoom gives
-// remote NAME join [SKIN] | remote NAME leave | remote NAME rpc OBJECT METHOD [ARG]: another client in the current room: joins with his avatar (named NAME), leaves, or sends an RPC on OBJECT's view
+// remote NAME join [SKIN] | remote NAME leave | remote NAME rpc OBJECT METHOD [ARG]: another client in the current room: joins with his avatar (named NAME), leaves, or sends an RPC on OBJECT's view (ARGs: ints, vectors x,y,z or strings)
 // key and button press for one frame and run that frame; click and type act at once; only wait runs time.
 public static class Commands
 {
@@ -76,14 +76,22 @@ public static class Commands
         {
             if (p == null) p = PhotonServer.AddPlayer(nick);
             var pos = Manager.Instance != null ? Manager.Instance.GetRandomPlayerPosition() : Vector3.zero;
-            PhotonServer.Instantiate(p, "Player", pos, Quaternion.identity, new object[] { w.Length > 1 ? int.Parse(w[1]) : 0, false }).name = nick;
+            var avatar = PhotonServer.Instantiate(p, "Player", pos, Quaternion.identity, new object[] { w.Length > 1 ? int.Parse(w[1]) : 0, false });
+            avatar.name = nick;
+            var hp = avatar.GetComponent<PlayerHealth>();
+            hp.currentHP = hp.maxHP; // what its owner's first OnPhotonSerializeView brings: full health, standing idle with the first weapon
+            avatar.GetComponent<PlayerSetup>().MyAnimationsSerialiseInt = 11011110;
         }
         else if (p == null) Console.WriteLine("no remote player " + nick);
         else if (w.Length > 0 && w[0] == "leave") PhotonServer.RemovePlayer(p);
         else if (w.Length > 2 && w[0] == "rpc" && Find(w[1])?.GetComponent<PhotonView>() is PhotonView v)
-            PhotonServer.Rpc(p, v, w[2], w.Skip(3).Select(x => int.TryParse(x, out int i) ? (object)i : x).ToArray());
+            PhotonServer.Rpc(p, v, w[2], w.Skip(3).Select(RpcArg).ToArray());
         else Console.WriteLine("bad remote command: " + nick + " " + string.Join(" ", w));
     }
+
+    // an RPC argument: an int, a vector "x,y,z" or a string
+    static object RpcArg(string x) => int.TryParse(x, out int i) ? i : x.Split(',') is var v && v.Length == 3 && v.All(c => float.TryParse(c, NumberStyles.Float, Inv, out _))
+        ? new Vector3(float.Parse(v[0], Inv), float.Parse(v[1], Inv), float.Parse(v[2], Inv)) : x;
 
     // A touch on a UI object (joystick, touch pad): pointer OBJECT down|drag|up X Y, screen position; drag also sets the delta since the last one.
     static Vector2 lastPointer;
@@ -124,7 +132,7 @@ public static class Commands
         return null;
     }
 
-    // What a UI button does: a public handler on a component of the named object (active ones first), or on the object itself (SetActive).
+    // What a UI button does: a public (or static) handler on a component of the named object (active ones first), or on the object itself (SetActive); prints what it returns.
     static void Click(string obj, string rest)
     {
         var go = Find(obj);
@@ -133,13 +141,13 @@ public static class Commands
         if (p.Length == 0) { Console.WriteLine("click needs a method"); return; }
         string arg = p.Length > 1 ? p[1] : null;
         foreach (var c in go.GetComponents<Component>().Cast<object>().Append(go))
-            foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            foreach (var m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
                 var ps = m.GetParameters();
                 if (m.Name != p[0] || ps.Length != (arg == null ? 0 : 1)) continue;
                 var args = arg == null ? new object[0] : new[] { Arg(arg, ps[0].ParameterType) };
                 if (args.Length == 1 && args[0] == null) continue;
-                try { m.Invoke(c, args); }
+                try { var r = m.Invoke(c, args); if (m.ReturnType != typeof(void)) Console.WriteLine(obj + " " + p[0] + ": " + r); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                 return;
             }
@@ -157,20 +165,25 @@ public static class Commands
         return t == typeof(string) ? a : null;
     }
 
-    // The object's active state and position, then one line per UI part of it and its children.
+    // The object's active state, position and turn (when turned), then one line per UI part of it and its children (a graphic's colour when not white) and per sound source that played.
     static void Show(string name)
     {
         var go = Find(name);
         if (go == null) { Console.WriteLine("no object " + name); return; }
-        var p = go.transform.position;
-        Console.WriteLine(name + (go.activeInHierarchy ? " active" : go.activeSelf ? " active under an inactive parent" : " inactive") + string.Format(Inv, " at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+        var p = go.transform.position; var r = go.transform.eulerAngles;
+        Console.WriteLine(name + (go.activeInHierarchy ? " active" : go.activeSelf ? " active under an inactive parent" : " inactive") + string.Format(Inv, " at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z)
+            + (go.transform.rotation == Quaternion.identity ? "" : string.Format(Inv, " turned ({0:0.#}, {1:0.#}, {2:0.#})", r.x, r.y, r.z)));
         foreach (var t in go.GetComponentsInChildren<Transform>(true))
             foreach (var c in t.GetComponents<UIBehaviour>())
                 if (c is Graphic || c is Selectable)
                 {
                     string s = c.ToString();
+                    if (c is Graphic g && !g.color.Equals(Color.white)) s += string.Format(Inv, " color=({0:0.##}, {1:0.##}, {2:0.##})", g.color.r, g.color.g, g.color.b);
                     if (!c.enabled && !s.EndsWith("(disabled)")) s += " (disabled)";
                     Console.WriteLine("  " + t.name + ": " + s + (t.gameObject.activeInHierarchy ? "" : " (hidden)"));
                 }
+        var parts = go.GetComponentsInChildren<AudioSource>(true);
+        foreach (var played in AudioSource.Played.Where(x => parts.Contains(x.Source)).GroupBy(x => x.Source))
+            Console.WriteLine("  " + played.Key.name + ": AudioSource played " + played.Count() + "x, last " + played.Last().Clip.name);
     }
 }

@@ -159,7 +159,7 @@ namespace BelvaLia.Controllers
 
 			if (ExhaustController != null)
 			{
-				ExhaustController.VisualizeExhaustAir(model.EngineValue);
+				ExhaustController.VisualizeExhaustAir(Mathf.Max(0, model.EngineValue)); // the stop ramp ends below zero
 			}
 		}
 
