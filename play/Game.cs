@@ -383,7 +383,7 @@ public static class Game
         Img(mb, "TimeDayImage", "Morning");
         var flag = Img(mb, "FlagButton");
         panels.GooglePlayerIcon = Img(main, "GooglePlayerIcon", "GooglePlayer").gameObject;
-        panels.SimpelSandboxObj = Txt(main, "SimpelSandboxObj", "Simple Sandbox").gameObject;
+        panels.SimpelSandboxObj = Txt(main, "SimpelSandboxObj", "Sandbox").gameObject;
         panels.RegionPanel = Go("RegionPanel", c, false);
         var regions = new[] { "Europe", "USA", "Australia", "Asia", "Japan", "South America", "Canada East" };
         for (int i = 0; i < regions.Length; i++) Btn(panels.RegionPanel.transform, "Region" + (i + 1), regions[i]);
