@@ -57,6 +57,8 @@ public class ItemFunctions : Photon.MonoBehaviour
             case "Helicopter":
                 s_HellicopterFunct = GetComponent<HellicopterFunctions>();
                 break;
+            case "Bike":
+                break;
             default:
                 throw new Exception("unknown tag on " + gameObject.name);
         }

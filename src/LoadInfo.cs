@@ -59,6 +59,31 @@ public class LoadInfo : MonoBehaviour {
             mapNum = 4;
             return mapNum;
         }
+        if (mapName.text == "f_SnowMap")
+        {
+            mapNum = 5;
+            return mapNum;
+        }
+        if (mapName.text == "f_RacerMap")
+        {
+            mapNum = 6;
+            return mapNum;
+        }
+        if (mapName.text == "f_SandGround")
+        {
+            mapNum = 7;
+            return mapNum;
+        }
+        if (mapName.text == "f_Ruin")
+        {
+            mapNum = 8;
+            return mapNum;
+        }
+        if (mapName.text == "f_Mars")
+        {
+            mapNum = 9;
+            return mapNum;
+        }
         return mapNum;
     }
 

@@ -13,8 +13,11 @@ public class PlayerAdminConsole : Photon.MonoBehaviour
 		get { return Manager.Instance.single || RoomPropertyFunction.GetBuilding (); }
 	}
 
+	//Выдавать деньги и транспорт может только админ
 	public void GiveMoney (int amount, string playerName)
 	{
+		if (!Manager.Instance.PlayerSetup.admin)
+			return;
 		if (Manager.Instance.single || playerName == PhotonNetwork.playerName)
 			AddMoney (amount);
 		else
@@ -23,6 +26,8 @@ public class PlayerAdminConsole : Photon.MonoBehaviour
 
 	public void GiveVechile (string objectName, string playerName)
 	{
+		if (!Manager.Instance.PlayerSetup.admin)
+			return;
 		if (Manager.Instance.single || playerName == PhotonNetwork.playerName)
 			AddVechile (objectName);
 		else

@@ -71,5 +71,6 @@ public class GooglePlayConnection : MonoBehaviour
 
 public static class SA_StatusBar
 {
-    public static string text { get; set; }
+    static string statusText;
+    public static string text { get { return statusText; } set { statusText = value; Console.Out.WriteLine("StatusBar: " + value); } }
 }

@@ -66,7 +66,14 @@ public class OnlineTests
     [Fact]
     public void GiveMoneyAndVehicleToTheNamedPlayer()
     {
-        Online();
+        // not an admin in another's room (rows Remote1, Alice): nothing is given, not even to oneself
+        Online(0, null, false);
+        int sent = PhotonServer.SentRpcs.Count;
+        Sandbox.Play("type MoneyForPlayerField 1000", "type ObjectForPlayerField Car4", "click PlayerRow(Clone)#1 GiveMoney", "click PlayerRow(Clone)#1 GiveVechile",
+            "click PlayerRow(Clone)#2 GiveMoney", "click PlayerRow(Clone)#2 GiveVechile");
+        Assert.Equal((0, 0, sent), (Coins, PlayerPrefs.GetInt("Car4"), PhotonServer.SentRpcs.Count));
+
+        Online(0, () => ObscuredPrefs.SetInt("ADMIN", 1));
         Sandbox.Play("type MoneyForPlayerField 500", "click PlayerRow(Clone)#1 GiveMoney");
         Assert.Equal(500, Coins);
         Sandbox.Play("click PlayerRow(Clone)#2 GiveMoney");

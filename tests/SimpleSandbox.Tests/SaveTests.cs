@@ -96,16 +96,16 @@ public class SaveTests
     [Fact]
     public void LoadMapInTheLobbyCreatesARoomWhoseMasterLoadsTheItems()
     {
-        Clean(("Port", Port));
+        Clean(("Mars", Port.Replace("f_port", "f_Mars")));
         Sandbox.Start(1);
         Sandbox.Play("click PhotonMultiplayer ConnectToLobby", "wait 1");
         Assert.True(PhotonNetwork.insideLobby);
-        Sandbox.Play("click Port LoadMap", "wait 1");
+        Sandbox.Play("click Mars LoadMap", "wait 1");
         Assert.NotNull(PhotonNetwork.room);
-        Assert.Equal(3, RoomPropertyFunction.GetGameMap());
+        Assert.Equal(9, RoomPropertyFunction.GetGameMap());
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.False(SavesAllFunctions.Local);
-        Assert.Equal("f_port", Application.loadedLevelName);
+        Assert.Equal("f_Mars", Application.loadedLevelName);
         var item = At(2, 6);
         Assert.Null(item.GetComponent<PhotonView>().owner);
         Assert.True(item.GetComponent<Rigidbody>().isKinematic);
@@ -154,7 +154,8 @@ public class SaveTests
     {
         Sandbox.Start(1);
         var info = Object.Instantiate(Resources.Load<GameObject>("SaveRow")).GetComponent<LoadInfo>();
-        foreach (var (map, n) in new[] { ("f_desert", 1), ("f_underground", 2), ("f_port", 3), ("f_Airport", 4), ("f_Mars", 1), ("", 1) })
+        foreach (var (map, n) in new[] { ("f_desert", 1), ("f_underground", 2), ("f_port", 3), ("f_Airport", 4), ("f_SnowMap", 5), ("f_RacerMap", 6),
+            ("f_SandGround", 7), ("f_Ruin", 8), ("f_Mars", 9), ("", 1) })
         {
             info.mapName.text = map;
             Assert.Equal(n, info.GameMapLoad());

@@ -56,8 +56,8 @@ public class ServicesTests
         Start(1);
         Equal((GPConnectionState.STATE_CONNECTED, "Player Connected"), (GooglePlayConnection.State, SA_StatusBar.text));
         Application.LoadLevel(1); // the menu again
-        Run(0.1f);
-        Equal((GPConnectionState.STATE_DISCONNECTED, "Player Disconnected"), (GooglePlayConnection.State, SA_StatusBar.text));
+        Contains("StatusBar: Disconnecting from Play Service...\nStatusBar: Player Disconnected\n", Play("wait 0.1").Replace("\r", ""));
+        Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.State);
     }
 
     [Fact]

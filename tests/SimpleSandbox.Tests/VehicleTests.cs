@@ -137,7 +137,9 @@ public class VehicleTests
 
         Sandbox.Play("button EngineStart", "wait 2", "key E", "wait 2");
         Assert.False(Me.m_InCar || ctl.enabled || Me.m_HeliCamera.gameObject.activeSelf);
-        Assert.Equal(0, m.engineForce);
+        // the rotors stand still, sound and exhaust off without a driver too
+        Assert.Equal((0f, 0f, 0f, 0f), (m.engineForce, ctl.MainRotorController.RotarSpeed, ctl.SubRotorController.RotarSpeed, ctl.HelicopterSound.HelicopterSound.pitch));
+        Assert.False(smoke.activeSelf);
     }
 
     static float LiftStep(float y, float engine)
@@ -169,7 +171,9 @@ public class VehicleTests
     [Fact]
     public void BikeRiderSkin()
     {
-        Map(() => PlayerPrefs.SetInt("CurrentPlayer", 1));
+        Sandbox.Start(1, () => PlayerPrefs.SetInt("CurrentPlayer", 1));
+        // the map loads without an error from the bike's ItemFunctions
+        Assert.DoesNotContain("Exception", Sandbox.Play("click PhotonMultiplayer LoadingSingleScene 1", "wait 1"));
         var bike = On<BikeFunction>("Bike1");
         StandAndLook(-8, 1, 3);
         E();

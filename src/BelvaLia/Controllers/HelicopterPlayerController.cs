@@ -108,6 +108,7 @@ namespace BelvaLia.Controllers
 					model.engineForce = 0;
 					model.currentHeightForce = 0;
 					EngineStop = true;
+					Visualize();
 				}
 			}
 		}
@@ -159,7 +160,7 @@ namespace BelvaLia.Controllers
 
 			if (ExhaustController != null)
 			{
-				ExhaustController.VisualizeExhaustAir(Mathf.Max(0, model.EngineValue)); // the stop ramp ends below zero
+				ExhaustController.VisualizeExhaustAir(model.EngineValue);
 			}
 		}
 
