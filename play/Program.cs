@@ -57,7 +57,7 @@ public static class Commands
             case "room":
                 var r = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (r.Length < 7) { Console.WriteLine("bad command: " + line); break; }
-                var props = new ExitGames.Client.Photon.Hashtable { { "C1", int.Parse(r[2]) }, { "C0", int.Parse(r[3]) }, { "TimeDay", int.Parse(r[4]) }, { "Password", r.Length > 7 ? r[7] : "" },
+                var props = new ExitGames.Client.Photon.Hashtable { { "C1", int.Parse(r[2]) }, { "C0", int.Parse(r[3]) }, { "TimeDay", int.Parse(r[4]) }, { "Password", PhotonMultiplayer.PasswordHash(r.Length > 7 ? r[7] : "") },
                     { "MaxProps", 250 }, { "CurrentProps", 0 }, { "FriendlyFire", true }, { "Buildin", true } };
                 PhotonServer.AddRoom(r[1], int.Parse(r[6]), props, int.Parse(r[5]));
                 break;

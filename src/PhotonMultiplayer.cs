@@ -122,7 +122,7 @@ public class PhotonMultiplayer : MonoBehaviour
 		roomOption.customRoomProperties = new ExitGames.Client.Photon.Hashtable();
 		roomOption.customRoomProperties.Add("C1", (int)m_GameMode);
 		roomOption.customRoomProperties.Add("C0", (int)m_GameMap);
-		roomOption.customRoomProperties.Add("Password", PasswrodFieldCreate.text);
+		roomOption.customRoomProperties.Add("Password", PasswordHash(PasswrodFieldCreate.text));
 		roomOption.customRoomProperties.Add("MaxProps", (int)CurrentPropsInRoom);
 		roomOption.customRoomProperties.Add("CurrentProps", 0);
 		roomOption.customRoomProperties.Add("FriendlyFire", true);
@@ -135,6 +135,14 @@ public class PhotonMultiplayer : MonoBehaviour
 			"TimeDay"
 		};
 		PhotonNetwork.CreateRoom(ServerNameInputField.text, roomOption, TypedLobby.Default);
+	}
+	// The lobby sees only a hash of the room password, never the password itself
+	public static string PasswordHash(string password)
+	{
+		if (password == string.Empty)
+			return string.Empty;
+		using (var sha = System.Security.Cryptography.SHA256.Create())
+			return BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(password)));
 	}
 	public void ChangeRegion(int regionNumber)
 	{

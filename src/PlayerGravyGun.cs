@@ -127,6 +127,10 @@ public class PlayerGravyGun : Photon.MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Delete))
         {
             GameObject ThisObj = FindObject();
+            if (ThisObj == null)
+            {
+                return;
+            }
 
             var explode = ThisObj.GetComponent2<IExplodable>();
             ThisObj.GetComponent2<IExplodable>();
@@ -179,7 +183,7 @@ public class PlayerGravyGun : Photon.MonoBehaviour
             float dist = Vector3.Distance(m_Camera.transform.position, PointTransform.position);
             Vector3 Normpos = (PointTransform.position - m_Camera.transform.position).normalized;
             float dis = distObject - dist;           
-            dis = 2 * dis + Mathf.Pow(dis, 2) * pos.CompareTo(0);
+            dis = 2 * dis + Mathf.Pow(dis, 2) * dis.CompareTo(0);
             Vector3 ffg =  Normpos * dis;
             Locpos += ffg ;            
             PointTransformRig.velocity = Locpos;
@@ -293,6 +297,10 @@ public class PlayerGravyGun : Photon.MonoBehaviour
             i = true;
         }
         if (obj.tag == "Helicopter" && !itemFunct.s_HellicopterFunct.b_PlayerInCar)
+        {
+            i = true;
+        }
+        if ((obj.tag == "Bike" || obj.tag == "Tank") && !obj.GetComponent<Transport>().b_PlayerInCar)
         {
             i = true;
         }
@@ -414,7 +422,7 @@ public class PlayerGravyGun : Photon.MonoBehaviour
         {
             return;
         }
-        if (!PlayerSetup.s_PlayerHealth.isDead)
+        if (!GetObj && !PlayerSetup.s_PlayerHealth.isDead)
         {
             Ray DelRay = new Ray(m_Camera.transform.position, m_Camera.transform.forward);
             RaycastHit hitObject;

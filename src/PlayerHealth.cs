@@ -36,7 +36,7 @@ public class PlayerHealth : Health {
         PlayerSetup.m_Rigidbody.isKinematic = true;
         Cursor.lockState = CursorLockMode.None;
         Cursor.visible = true;
-        int deathType = Random.Range(1, 2);        
+        int deathType = Random.Range(1, 3);        
         PlayerSetup.m_Camera.enabled = false;
         CameraDead.enabled = true;
         anim.SetInteger("WeaponType_int", 0);               

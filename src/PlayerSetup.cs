@@ -622,19 +622,19 @@ public class PlayerSetup : Photon.MonoBehaviour
 		}
 
 
-		if (Input.GetKey (KeyCode.Alpha1)) 
+		if (Input.GetKeyDown (KeyCode.Alpha1)) 
 		{
 			ChangeWeapon (0);
 		}
-		if (Input.GetKey(KeyCode.Alpha2))
+		if (Input.GetKeyDown(KeyCode.Alpha2))
 		{
 			ChangeWeapon (1);
 		}
-		if (Input.GetKey(KeyCode.Alpha3))
+		if (Input.GetKeyDown(KeyCode.Alpha3))
 		{
 			ChangeWeapon (2);
 		}
-		if (Input.GetKey(KeyCode.Alpha4))
+		if (Input.GetKeyDown(KeyCode.Alpha4))
 		{
 			ChangeWeapon (3);
 		}
@@ -758,7 +758,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 
 	void GetAnimation ()
 	{
-		string AnimInString = MyAnimationsSerialiseInt.ToString();
+		string AnimInString = MyAnimationsSerialiseInt.ToString("D8");
 		if (this.anim == null || AnimInString == string.Empty || !c_ThirdControl.ThirdPersonChar.activeSelf || !b_ReadyToUseAnimator) {
 			return;
 		}
@@ -1057,7 +1057,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 			OutWithObject2 ();
 			c_EscapeMenu.ObjectCanvasOther.SetActive (false);
 		}
-		if (b_ImDriver) {
+		if (m_InCar) {
 			OutWithCar2 ();
 			c_EscapeMenu.CanvasCarController.SetActive (false);
 		}

@@ -10,7 +10,7 @@ public class RotateObject : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-		// The new angle is taken from the current z angle and scaled by frame time.
-		transform.localRotation = Quaternion.EulerAngles(0,0,transform.localRotation.eulerAngles.z * 10 * Time.deltaTime);
+		// The z angle advances by 10 degrees a second.
+		transform.localRotation = Quaternion.Euler(0,0,transform.localRotation.eulerAngles.z + 10 * Time.deltaTime);
 	}
 }

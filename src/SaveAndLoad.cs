@@ -142,7 +142,7 @@ public class SaveAndLoad : MonoBehaviour
         reader.XmlResolver = null;
 
         XmlDocument doc = new XmlDocument();
-        doc.Load(reader);
+        try { doc.Load(reader); } finally { reader.Close(); }
 
         XmlNode xRoot = doc.DocumentElement;
 
@@ -217,8 +217,6 @@ public class SaveAndLoad : MonoBehaviour
 
         }
 
-
-        reader.Close();
 
 
 

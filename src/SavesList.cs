@@ -64,8 +64,9 @@ public class SavesList : MonoBehaviour {
             reader.XmlResolver = null;
 
             XmlDocument doc = new XmlDocument();
-            doc.Load(reader);
-            reader.Close();
+            try { doc.Load(reader); }
+            catch (XmlException) { continue; }
+            finally { reader.Close(); }
 
             XmlNode xRoot = doc.DocumentElement;
 

@@ -32,7 +32,7 @@ public class ServerInfo :MonoBehaviour
     /// </summary>
     public void JoinRoom()
     {
-        if (Password != string.Empty && PhotonMultiplayer.Instance.PasswrodFieldJoin.text != Password)
+        if (Password != string.Empty && PhotonMultiplayer.PasswordHash(PhotonMultiplayer.Instance.PasswrodFieldJoin.text) != Password)
         {
             PhotonMultiplayer.Instance.serverInfo = this;
             PhotonMultiplayer.Instance.PasswordMenu.SetActive(true);

@@ -63,8 +63,8 @@ public class SheldField : Photon.MonoBehaviour
 
     void OnMasterClientSwitched()
     {
-        // The new master client starts its own loop.
-        if (PhotonNetwork.isMasterClient)
+        // The new master client starts its own loop when the shield passes to it.
+        if (photonView.isMine)
         {
             StopCoroutine("Shield");
             StartCoroutine("Shield");

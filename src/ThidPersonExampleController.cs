@@ -29,6 +29,7 @@ public class ThidPersonExampleController : MonoBehaviour
             movementVector.y = 0;
             // Normalising gives the same speed at any stick deflection.
             movementVector.Normalize();
+            movementVector *= MovementSpeed;
             _transform.forward = movementVector;
         }
         // Gravity is added fresh each frame, not accumulated, so the fall speed stays constant.

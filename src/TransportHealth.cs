@@ -43,6 +43,8 @@ public class TransportHealth : Health
 	{
 		
 			Collider[] overlapSpheres = Physics.OverlapSphere(this.transform.position, explosionRadius, (int) this.ExploerMask);
+			// A body with several colliders in the radius is hit once.
+			var hitBodies = new System.Collections.Generic.List<Rigidbody>();
 			for (int i = 0; i < overlapSpheres.Length; i++)
 			{
 				// The root object's Rigidbody comes first, so hitting a child collider moves the
@@ -53,10 +55,11 @@ public class TransportHealth : Health
 					tg = overlapSpheres[i].GetComponent<Rigidbody>();
 				}
 
-				if (!tg)
+				if (!tg || hitBodies.Contains(tg))
 				{
 					continue;
 				}
+				hitBodies.Add(tg);
 
 				Debug.Log("Target rig" + tg.transform.name);
 

@@ -12,7 +12,7 @@ public class WeaponRifle : WeaponShootOption
     // Use this for initialization
     void Awake()
     {
-        SetDispersionCoeff(dispersion);
+        SetDispersionCoeff(1f);
     }
     public override void Fire(bool isMine)
     {

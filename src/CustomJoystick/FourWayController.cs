@@ -37,9 +37,9 @@ public class FourWayController : MonoBehaviour
             }
         }
 
-        // The result is mapped into camera-local space, then flattened and renormalised, giving
-        // one unit per second.
-        Vector3 convertedVector = _mainCameraTransform.InverseTransformDirection(fourWayVector);
+        // The result is turned from camera-local into world space, then flattened and renormalised,
+        // giving one unit per second.
+        Vector3 convertedVector = _mainCameraTransform.TransformDirection(fourWayVector);
         convertedVector.y = 0;
         convertedVector.Normalize();
 

@@ -115,6 +115,11 @@ public class BuildingTests
         Stand(8, -4, 0);
         Do("key Delete", "wait 0.1");
         Assert.Null(Sandbox.Find("Car1"));
+        Stand(-8, -4, 0);
+        Do("hold Q on", "wait 0.9", "hold Q off");
+        Assert.Null(Sandbox.Find("Bike1"));
+        Stand(0, -4, -20);                                             // at the sky
+        Assert.DoesNotContain("Exception", Do("key Delete", "wait 0.1"));
     }
 
     [Fact]

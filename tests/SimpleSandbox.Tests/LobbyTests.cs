@@ -87,7 +87,7 @@ public class LobbyTests
         Assert.Equal("MyRoom", room.name);
         Assert.Equal(6, room.maxPlayers);
         var p = room.customProperties;
-        Assert.Equal(new object[] { 1, 3, "pw", 100, 0, true, true, 4 },
+        Assert.Equal(new object[] { 1, 3, PhotonMultiplayer.PasswordHash("pw"), 100, 0, true, true, 4 }, // the lobby never sees "pw"
             new[] { "C1", "C0", "Password", "MaxProps", "CurrentProps", "FriendlyFire", "Buildin", "TimeDay" }.Select(k => p[k]));
         Assert.Equal("", ObscuredPrefs.GetString("LoadMap"));
         Assert.Equal("f_port", Application.loadedLevelName);
@@ -105,7 +105,7 @@ public class LobbyTests
         Assert.Equal("6", Net.PlayersInLobby.text);
         var rows = Rows.Select(r => string.Join("|", r.NameServer.text, r.GameMode.text, r.GameMap.text, r.TimeDayImage.sprite.name,
             r.PasswordImage.activeSelf, r.Password, r.playerNumber.text));
-        Assert.Equal(new[] { "Alpha|Free|f_port|Day|False||4/4", "Beta|Bunny Hop|b_OrangeMap|Night|True|secret|1/8" }, rows);
+        Assert.Equal(new[] { "Alpha|Free|f_port|Day|False||4/4", "Beta|Bunny Hop|b_OrangeMap|Night|True|" + PhotonMultiplayer.PasswordHash("secret") + "|1/8" }, rows);
     }
 
     [Fact]

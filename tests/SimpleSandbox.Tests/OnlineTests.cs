@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BelvaLia.Controllers;
+using BelvaLia.PhysicsModel;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -146,6 +147,10 @@ public class OnlineTests
         Sync(Me, other);
         Assert.Equal((1, true, 64f), (other.m_CurrentWeapon, other.b_InObject, other.s_PlayerHealth.currentHP));
         Assert.True(other.Weapons[1].gameObject.activeSelf && !other.Weapons[0].gameObject.activeSelf);
+        Me.anim.SetFloat("Speed_f", 0.5f);                             // a speed that is none of 0, 0.3, 1
+        Sandbox.Play("wait 1.5");
+        Sync(Me, other);
+        Assert.Equal(Me.anim.GetInteger("WeaponType_int"), other.anim.GetInteger("WeaponType_int"));
 
         var car = On<CarFunction>("Car1"); var carCopy = Copy(car);
         car.SitDownCar("Alice"); car.SitDownCar("Bob"); car.b_PlayerInCar = true; car.currentHP = 120;
@@ -177,6 +182,9 @@ public class OnlineTests
         heli._engineForceMultyplayer = 30;
         Sync(heli, heliCopy);
         Assert.Equal((30f, 1200f, 600f), (heliCopy._engineForceMultyplayer, heliCopy.MainRotorController.RotarSpeed, heliCopy.SubRotorController.RotarSpeed));
+        heliCopy.enabled = true;                                       // Bob flies it; Alice's keys stay hers
+        Sandbox.Play("wait 0.1", "axis Energy 1", "wait 0.5", "axis Energy 0");
+        Assert.Equal(0f, ((HelicopterPhysicsModel)heliCopy.PhysicsModel).engineForce);
     }
 
     [Fact]

@@ -141,9 +141,9 @@ public class ServicesTests
         At("Scroll").position = new Vector3(111, 0, 0);
         Frame();
         Equal(0f, At("Scroll").position.x); // wrapped
-        At("Spin").localRotation = Quaternion.Euler(0, 0, 6);
-        Frame();
-        Equal(57.3f, At("Spin").localEulerAngles.z, 1); // 6 * 10 / 60 = 1 radian
+        At("Spin").localRotation = Quaternion.identity;
+        Run(1);
+        Equal(10f, At("Spin").localEulerAngles.z, 0); // 10 degrees a second
         At("Gizmo").gameObject.SendMessage("OnDrawGizmos");
         Equal("Ray Cube (2.0, 2.0, 2.0)", string.Join(" ", Gizmos.Drawn.Select(d => d.Shape)) + " " + Gizmos.Drawn[1].B);
     }
@@ -211,7 +211,7 @@ public class ServicesTests
         FourWayController four = null; ThidPersonExampleController third = null; Transform origin = null; PlatformerCharacter2D plat = null; CameraSwitch sw = null; GameObject[] cams = null;
         Build(() =>
         {
-            Add<Camera>("Cam").tag = "MainCamera";
+            var cam = Add<Camera>("Cam"); cam.tag = "MainCamera"; cam.transform.rotation = Quaternion.Euler(0, 90, 0); // turned right
             four = Add<FourWayController>("Four");
             third = Add<ThidPersonExampleController>("Third");
             origin = Add<RotateCamera>("Orbit").OriginTransform = new GameObject("Origin").transform;
@@ -222,9 +222,9 @@ public class ServicesTests
         Equal("Back", sw.text.text);
         SetAxis("Horizontal", 1);
         Run(1);
-        True(Near(four.transform.position, Vector3.right, 0.05f)); // right, not left
-        Vector3 p = third.transform.position; // MovementSpeed is never read: one unit a second, plus gravity
-        True(Mathf.Abs(p.x - 1) < 0.05f && p.y < -9 && Near(third.transform.forward, Vector3.right));
+        True(Near(four.transform.position, Vector3.back, 0.05f)); // the camera's right, not left
+        Vector3 p = third.transform.position; // MovementSpeed 10 a second, plus gravity
+        True(Mathf.Abs(p.z + 10) < 0.5f && p.y < -9 && Near(third.transform.forward, Vector3.back));
         Equal((15f, 10f), (Mathf.Round(origin.eulerAngles.y), Mathf.Round(plat.transform.position.x)));
         Equal(new[] { "Top", "Side", "Back" }, cams.Select(c => { sw.NextCamera(); return sw.text.text; }));
         Equal(new[] { true, false, false }, cams.Select(c => c.activeSelf));

@@ -67,6 +67,14 @@ public class VehicleTests
         E();
         Assert.True(!Me.m_InCar && car.playerInCar[1] == "");
 
+        // a passenger who dies is taken out of the car
+        StandAndLook(8, 4, 2);
+        E();
+        Me.s_PlayerHealth.TakeDamage(100, Me.transform.position);
+        Sandbox.Play("wait 0.1");
+        Assert.True(!Me.m_InCar && Me.m_Capsule.enabled && !Me.m_CarCamera.activeSelf && car.playerInCar[1] == "");
+        Sandbox.Play("click Player(Clone) RespawnPlayer", "wait 0.5");
+
         foreach (var n in new[] { "R2", "R3", "R4" }) PhotonServer.Rpc(remote, car.photonView, "SitDownVechile", n);
         StandAndLook(8, 4, 2);
         E();
@@ -149,7 +157,12 @@ public class VehicleTests
         var body = g.AddComponent<Rigidbody>();
         (body.mass, body.useGravity) = (800, false); // the model itself pulls the body down
         var m = Put<HelicopterPhysicsModel>("HeliPhysics", 0, 0, 0);
-        m.InitializeModel(g.transform);
+        var settings = m.PhysicSettings;
+        m.PhysicSettings = null;                                       // given with the model, as InitializeModel takes them
+        m.InitializeModel(g.transform, settings);
+        var plain = new GameObject("PlainModel").AddComponent<PlayerPhysicsModel>();
+        plain.InitializeModel(g.transform, settings);
+        Assert.Same(settings, plain.PhysicSettings);
         (m.engineForce, m.currentHeightForce) = (engine, 20);
         m.ProcessingPhysics();
         Physics.Simulate(0.02f);
@@ -221,6 +234,9 @@ public class VehicleTests
         Map();
         var car = On<CarFunction>("Car1");
         var heli = Put<Health>("Heli1", 16, 1.25f, 10);
+        var skid = new GameObject("Skid");                             // a second collider of the same body
+        skid.AddComponent<BoxCollider>();
+        skid.transform.SetParent(heli.transform, false);
         var far = Put<Health>("Car2", 8, 0.75f, 22);
         var prop = On<Rigidbody>("Props1");
         StandAndLook(8, 6, 0);

@@ -56,6 +56,12 @@ namespace BelvaLia.Controllers
 
 		protected virtual void OnKeyPressed(List<ActionCode> actionCodes)
 		{
+			// Remote copies in a networked room take no local input.
+			if (PhotonNetwork.room != null && !PhotonNetwork.offlineMode && !photonView.isMine)
+			{
+				return;
+			}
+
 			if (PhysicsModel != null)
 			{
 				PhysicsModel.ApplyPhysicActions (actionCodes);

@@ -52,7 +52,7 @@ namespace BelvaLia.PhysicsModel
         public override void InitializeModel(Transform model, PhysicSettings settings)
         {
             base.InitializeModel(model);
-            if (PhysicSettings != null)
+            if (settings != null)
             {
                 this.PhysicSettings = settings as HelicopterPhysicSettings;
             }

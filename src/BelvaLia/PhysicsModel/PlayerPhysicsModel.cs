@@ -20,7 +20,7 @@ namespace BelvaLia.PhysicsModel
         public virtual void InitializeModel(Transform model, PhysicSettings physicSettings)
         {
             InitializeModel(model);
-            if (PhysicSettings != null)
+            if (physicSettings != null)
             {
                 this.PhysicSettings = physicSettings;
             }
