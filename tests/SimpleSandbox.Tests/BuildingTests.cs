@@ -3,7 +3,7 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
 
-// Building jobs B1-B7 (shared/JOBS.md): gravity gun, spawning, build gun, the room's item count.
+// Building: gravity gun, spawning, build gun, the room's item count.
 public class BuildingTests
 {
     const string Me = "click Player(Clone) ";
@@ -41,7 +41,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B1_GravityGunHoldsItemCarAndHeliAtTheAimAndDrops()
+    public void GravityGunHoldsItemCarAndHeliAtTheAimAndDrops()
     {
         Sandbox.Start(2);
         Heli();
@@ -67,7 +67,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B2_ThrowWithTheChargedForce()
+    public void ThrowWithTheChargedForce()
     {
         Sandbox.Start(2);
         Stand(0, -4, 3);
@@ -82,7 +82,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B3_FreezeDropsKinematic()
+    public void FreezeDropsKinematic()
     {
         Sandbox.Start(2);
         Stand(0, -4, 3);
@@ -99,7 +99,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B4_HoldQRemovesDeleteExplodes()
+    public void HoldQRemovesDeleteExplodes()
     {
         Sandbox.Start(2);
         Stand(0, -4, 3);
@@ -123,7 +123,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B5_SpawnByPrefixAtTheAimVehiclesWhenOwned()
+    public void SpawnByPrefixAtTheAimVehiclesWhenOwned()
     {
         Sandbox.Start(2, Own);
         Stand(0, -4, 15);
@@ -139,7 +139,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B5_B7_MasterSpawnsCountsAndLimits()
+    public void MasterSpawnsCountsAndLimits()
     {
         Online();
         Stand(0, -4, 9);
@@ -166,7 +166,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B5_B6_NonMasterAsksByRpcPrivateSpawnsOwn()
+    public void NonMasterAsksByRpcPrivateSpawnsOwn()
     {
         Online(1, join: true);
         Do(Me + "ChangeWeapon 5", "wait 0.1", "button Fire1", "wait 0.7");
@@ -203,7 +203,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B6_BuildGunCopiesAgainstTheFaceHit()
+    public void BuildGunCopiesAgainstTheFaceHit()
     {
         Sandbox.Start(2);
         var item = Props.GetComponent<ItemFunctions>();

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Menu and shop (issue 4, JOBS M1-M11), from the splash or the menu scene.
+// Menu and shop, from the splash or the menu scene.
 public class MenuTests
 {
     static readonly string[] Region = { "Region2", "1" };
@@ -40,7 +40,7 @@ public class MenuTests
     static AndroidAppodealClient Ads => (AndroidAppodealClient)Appodeal.Client;
 
     [Fact]
-    public void M1_SplashInitializesAdsOwnsDefaultsAndOpensTheMenuAfter4_5s()
+    public void SplashInitializesAdsOwnsDefaultsAndOpensTheMenuAfter4_5s()
     {
         Sandbox.Start(0);
         Assert.Equal(Appodeal.INTERSTITIAL | Appodeal.SKIPPABLE_VIDEO | Appodeal.REWARDED_VIDEO, Ads.InitializedTypes);
@@ -52,7 +52,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_MenuStartAppliesTheSavedState()
+    public void MenuStartAppliesTheSavedState()
     {
         Menu("MainVolume", "0.4", "CurrentPlayer", "2", "Coins", "1234", "Language", "1", "Region2", "1");
         Assert.True(AudioListener.volume == 0.4f && Text("AudioVolumeText") == "40");
@@ -63,7 +63,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_SettingsRegionVolumeSensitivityQualityTabsAndPanels()
+    public void SettingsRegionVolumeSensitivityQualityTabsAndPanels()
     {
         Menu();
         Assert.True(Active("RegionPanel") && !Active("MainButtonPanel") && !Active("GooglePlayerIcon"));
@@ -84,7 +84,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_ChangeLanguageSavesTheNextAndShowsItsFlagEverywhere()
+    public void ChangeLanguageSavesTheNextAndShowsItsFlagEverywhere()
     {
         Menu(Region);
         P("click Setting ChangeLanguage");
@@ -94,7 +94,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_TimeOfDayCyclesAndIsKeptForTheNextMap()
+    public void TimeOfDayCyclesAndIsKeptForTheNextMap()
     {
         Menu(Region);
         P("click Menu ChangeTimeDay TimeDayImage", "click Menu ChangeTimeDay TimeDayImage");
@@ -104,7 +104,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_BuyCarWithEnoughCoins()
+    public void BuyCarWithEnoughCoins()
     {
         Menu("Coins", "40000", "Region2", "1");
         P("click Shops ShopCarsChange -1", "click Shops BuyCar");
@@ -112,7 +112,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_BuyAndAcceptAPlayer()
+    public void BuyAndAcceptAPlayer()
     {
         Menu("Coins", "6000", "Player", "1", "Region2", "1");
         P("click Shops ShopPlayersChange 1");
@@ -128,7 +128,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_AWrongPromoCodeChangesNothing()
+    public void AWrongPromoCodeChangesNothing()
     {
         Menu("Coins", "100", "Region2", "1");
         var before = File.ReadAllText(PrefsFile);
@@ -138,7 +138,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_RewardedVideoGives7500CoinsThatTheShopSpendsAfterARestart()
+    public void RewardedVideoGives7500CoinsThatTheShopSpendsAfterARestart()
     {
         Sandbox.Start(0);
         Assert.Contains("Video shown", P("wait 5", "click Menu showRewarderVideo"));
@@ -153,7 +153,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M10_InterstitialsShowOneLoadedAdEach()
+    public void InterstitialsShowOneLoadedAdEach()
     {
         Sandbox.Start(0);
         P("wait 5");
@@ -166,7 +166,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M11_ExitGameEndsTheRun()
+    public void ExitGameEndsTheRun()
     {
         Menu(Region);
         Assert.False(Host.QuitRequested);

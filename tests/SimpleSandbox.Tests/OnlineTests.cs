@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using RP = RoomPropertyFunction;
 
-// Online (JOBS O1-O6): a map joined from the menu as Alice, another client Bob added by the stand-in server.
+// Online: a map joined from the menu as Alice, another client Bob added by the stand-in server.
 public class OnlineTests
 {
     static PlayerSetup Me => Manager.Instance.PlayerSetup;

@@ -7,7 +7,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// Player and weapon jobs (P1-P8) through the start's scenes.
+// Player and weapons through the start's scenes.
 public class PlayerTests
 {
     static PlayerSetup Me => Manager.Instance.PlayerSetup;
@@ -37,7 +37,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P1SinglePlayerSpawnsAtASpawnPointWithTheMenusTimeOfDay()
+    public void SinglePlayerSpawnsAtASpawnPointWithTheMenusTimeOfDay()
     {
         Sandbox.Start(1);
         Sandbox.Play("click Menu ChangeTimeDay TimeDayImage", "click Menu ChangeTimeDay TimeDayImage", "click PhotonMultiplayer LoadingSingleScene 1", "wait 1");
@@ -61,7 +61,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P2KeysChangeTheHeldWeaponIconAnimationAndSkin()
+    public void KeysChangeTheHeldWeaponIconAnimationAndSkin()
     {
         Sandbox.Start(2);
         Sandbox.Play("key 2");
@@ -81,7 +81,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P3RifleShootsTheCarHitsTheWallAndReloadsWhenEmpty()
+    public void RifleShootsTheCarHitsTheWallAndReloadsWhenEmpty()
     {
         Sandbox.Start(2);
         Sandbox.Play("key 2");
@@ -117,7 +117,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P4ShotgunFiresSeveralPelletsForOneShell()
+    public void ShotgunFiresSeveralPelletsForOneShell()
     {
         Sandbox.Start(2);
         Sandbox.Play("key 3");
@@ -130,7 +130,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P5MeleeDamagesAPlayerInReachAndPlaysTheSkinsSound()
+    public void MeleeDamagesAPlayerInReachAndPlaysTheSkinsSound()
     {
         Online(1, 1);
         Stand(0, 0, 0, 0);
@@ -146,7 +146,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P6SniperZoomsAndBackToTheSavedSensitivity()
+    public void SniperZoomsAndBackToTheSavedSensitivity()
     {
         Sandbox.Start(2, () => ObscuredPrefs.SetFloat("Sensivity", 3));
         var fpc = Me.s_RigidibodyFPSController;
@@ -165,7 +165,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P7DamageDeathRestartCanvasAdAndRespawn()
+    public void DamageDeathRestartCanvasAdAndRespawn()
     {
         Sandbox.Start(2);
         Appodeal.initialize("key", Appodeal.INTERSTITIAL | Appodeal.SKIPPABLE_VIDEO);
@@ -213,7 +213,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P8BorderRespawnsAFallingPlayerAndRemovesItems()
+    public void BorderRespawnsAFallingPlayerAndRemovesItems()
     {
         Sandbox.Start(2);
         var prop = Sandbox.Find("Props1");

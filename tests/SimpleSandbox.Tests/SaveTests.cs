@@ -4,7 +4,7 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 
-// Saves (issue 6, JOBS S1-S4): the game keeps them in Assets/SavePc/ of the working folder; each test starts without it.
+// Saves: the game keeps them in Assets/SavePc/ of the working folder; each test starts without it.
 public class SaveTests
 {
     const string Folder = "Assets/SavePc/";
