@@ -44,7 +44,7 @@ public class BikeFunction : Transport
 
         // The skin prefab is parented under SpawnSkin with zeroed local position and rotation,
         // wherever the bike spawned.
-        GameObject playerSkin = (GameObject)Instantiate(PrefabPlayerSkins, transform.position, Quaternion.identity);
+        GameObject playerSkin = Instantiate(PrefabPlayerSkins, transform.position, Quaternion.identity);
 
         PlayerSkins playerSkinsBike = playerSkin.GetComponent<PlayerSkins>();
 

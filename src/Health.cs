@@ -33,7 +33,7 @@ public class Health : Photon.MonoBehaviour
     {
         if (currentHP > 0 && !isDead)
         {
-            var buff = Instantiate(DeadEffect, blood_point, transform.rotation) as GameObject;
+            var buff = Instantiate(DeadEffect, blood_point, transform.rotation);
             Destroy(buff, 3f);
         }
 

@@ -129,7 +129,7 @@ public class Joystick : Photon.MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     Vector2 Pos(Vector2 postouch)
     {
-        currpos = Vector2.ClampMagnitude((Vector2)(postouch - (Vector2)startpos), radius) + (Vector2)startpos;
+        currpos = Vector2.ClampMagnitude(postouch - (Vector2)startpos, radius) + (Vector2)startpos;
         joydelta = new Vector3(currpos.x - startpos.x, 0, currpos.y - startpos.y).normalized;
         LastDelta = joydelta;
         return currpos;

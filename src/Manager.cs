@@ -40,7 +40,7 @@ public class Manager : MonoBehaviour
 		GameObject player;
 		if (single)
 		{
-			player = Instantiate(Resources.Load<GameObject>("Player"), GetRandomPlayerPosition(), Quaternion.identity) as GameObject;
+			player = Instantiate(Resources.Load<GameObject>("Player"), GetRandomPlayerPosition(), Quaternion.identity);
 		}
 		else
 		{

@@ -330,7 +330,7 @@ public class PhotonMultiplayer : MonoBehaviour
 		exampleArray = PhotonNetwork.GetRoomList();
 		foreach (RoomInfo info in exampleArray)
 		{
-			GameObject newinfo = Instantiate(ServerInfo, transform.position, Quaternion.identity) as GameObject;
+			GameObject newinfo = Instantiate(ServerInfo, transform.position, Quaternion.identity);
 			newinfo.transform.SetParent(ServerList.transform);
 			newinfo.transform.localScale = new Vector3(1, 1, 1);
 			ServerInfo _info = newinfo.GetComponent<ServerInfo>();

@@ -36,7 +36,7 @@ public class PlayerListFunction : MonoBehaviour {
 	public void GiveMoney(){
 		if (Manager.Instance.PlayerSetup.s_PlayerAdminConsole.MoneyForPlayerText.text != string.Empty) {
 			// Non-numeric or out-of-range text makes int.Parse throw.
-			int cashAmt = int.Parse (Manager.Instance.PlayerSetup.s_PlayerAdminConsole.MoneyForPlayerText.text.ToString());
+			int cashAmt = int.Parse (Manager.Instance.PlayerSetup.s_PlayerAdminConsole.MoneyForPlayerText.text);
 			Manager.Instance.PlayerSetup.s_PlayerAdminConsole.GiveMoney (cashAmt, pLayerName.text);
 		} 
 	}

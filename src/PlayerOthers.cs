@@ -45,7 +45,7 @@ public class PlayerOthers : Photon.MonoBehaviour
 			Destroy (list.GetChild (i).gameObject);
 		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 		{
-			GameObject row = Instantiate (c_CanvasPlayer.KickPlayerObj) as GameObject;
+			GameObject row = Instantiate (c_CanvasPlayer.KickPlayerObj);
 			row.transform.SetParent (list);
 			row.transform.localScale = Vector3.one;
 			row.GetComponent<PlayerListFunction> ().pLayerName.text = player.name;

@@ -914,7 +914,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 				Ray ray = new Ray (m_Camera.transform.position, m_Camera.transform.forward);
 				RaycastHit hit;
 				if (Physics.Raycast (ray, out hit, 40f)) {
-					GameObject vechileCurrent = Instantiate (Resources.Load<GameObject> (nameOjbect), hit.point + Vector3.up * 3, this.transform.rotation) as GameObject;
+					Instantiate (Resources.Load<GameObject> (nameOjbect), hit.point + Vector3.up * 3, this.transform.rotation);
 				}
 			}
 		}
@@ -996,7 +996,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 			PhotonNetwork.InstantiateSceneObject (nameObject, objectPos, objectRot, 0, null);
 			RoomPropertyFunction.AddItemScore ();
 		} else {
-			GameObject vechileCurrent = Instantiate (Resources.Load<GameObject> (nameObject), objectPos, objectRot) as GameObject;
+			Instantiate (Resources.Load<GameObject> (nameObject), objectPos, objectRot);
 		}
 	}
 

@@ -87,7 +87,7 @@ public class PlayerShooter : MonoBehaviour
 	//След от пули на поверхности, повернутый по нормали
 	public void HitImpact (RaycastHit hit)
 	{
-		GameObject impact = Instantiate (m_impactPrefab, hit.point, Quaternion.LookRotation (hit.normal)) as GameObject;
+		GameObject impact = Instantiate (m_impactPrefab, hit.point, Quaternion.LookRotation (hit.normal));
 		Destroy (impact, 3f);
 	}
 }

@@ -167,12 +167,12 @@ public class SaveAndLoad : MonoBehaviour
                 Rigidbody rg = null;
                 if (PhotonNetwork.room != null && !PhotonNetwork.offlineMode)
                 {
-                    GameObject goPhoton = PhotonNetwork.InstantiateSceneObject(level1.Name, pos, Quaternion.identity, 0, null) as GameObject; ;
+                    GameObject goPhoton = PhotonNetwork.InstantiateSceneObject(level1.Name, pos, Quaternion.identity, 0, null);
                     rg = goPhoton.GetComponent<Rigidbody>();
                 }
                 else
                 {
-                    rg = Instantiate(rg2, pos, Quaternion.identity) as Rigidbody;
+                    rg = Instantiate(rg2, pos, Quaternion.identity);
                 }
                 rg.isKinematic = true;
                 rg.position = pos;
@@ -199,7 +199,7 @@ public class SaveAndLoad : MonoBehaviour
                     }
                     else
                     {
-                        GameObject obj = Instantiate(go2, Vector3.zero, Quaternion.identity) as GameObject;
+                        GameObject obj = Instantiate(go2, Vector3.zero, Quaternion.identity);
                         Rigidbody rg3 = obj.GetComponent<Rigidbody>();
                         if (rg3 != null && obj.tag != "HoverBall")
                         {

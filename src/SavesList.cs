@@ -51,7 +51,7 @@ public class SavesList : MonoBehaviour {
 
         foreach (FileInfo obj in info)
         {
-            GameObject goLoad = Instantiate(SaveInfo) as GameObject;
+            GameObject goLoad = Instantiate(SaveInfo);
             LoadInfo load = goLoad.GetComponent<LoadInfo>();
 
             load.name_Load.text = ReadStringWithoutPoint(obj.Name);

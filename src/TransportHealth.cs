@@ -42,7 +42,7 @@ public class TransportHealth : Health
 	private void Explodable()
 	{
 		
-			Collider[] overlapSpheres = Physics.OverlapSphere(this.transform.position, explosionRadius, (int) this.ExploerMask);
+			Collider[] overlapSpheres = Physics.OverlapSphere(this.transform.position, explosionRadius, this.ExploerMask);
 			// A body with several colliders in the radius is hit once.
 			var hitBodies = new System.Collections.Generic.List<Rigidbody>();
 			for (int i = 0; i < overlapSpheres.Length; i++)
@@ -99,7 +99,7 @@ public class TransportHealth : Health
 					tg.AddExplosionForce(explosionForce,transform.position,explosionRadius);
 				}
 			}
-			GameObject go = Instantiate(CrashEffect, transform.position, this.transform.rotation) as GameObject;
+			GameObject go = Instantiate(CrashEffect, transform.position, this.transform.rotation);
 			Destroy(go, 4);
 	}
 
