@@ -65,10 +65,9 @@ public class BuildGun : Photon.MonoBehaviour {
 
 
 
-                    var whichSpot = dirMin;
                     // The size is taken along the first world axis (x, then y, then z) on which
                     // the chosen direction exceeds 0.01. A direction of (0,1,0) uses sizeSpawn.y.
-                    float deltaminus = Mathf.Abs(whichSpot.x) > 0.01 ? item.sizeSpawn.x : Mathf.Abs(whichSpot.y) > 0.01 ? item.sizeSpawn.y : item.sizeSpawn.z;
+                    float deltaminus = Mathf.Abs(dirMin.x) > 0.01 ? item.sizeSpawn.x : Mathf.Abs(dirMin.y) > 0.01 ? item.sizeSpawn.y : item.sizeSpawn.z;
                     // A zero size would place the copy at the hit block's own position.
                     if (deltaminus == 0) { return; }
                     // A block at (0,0,0) hit on top with sizeSpawn.y of 2 spawns a copy at (0,2,0)

@@ -133,7 +133,6 @@ public class PlayerGravyGun : Photon.MonoBehaviour
             }
 
             var explode = ThisObj.GetComponent2<IExplodable>();
-            ThisObj.GetComponent2<IExplodable>();
             if (explode != null)
             {
                 explode.Explode();
@@ -193,7 +192,6 @@ public class PlayerGravyGun : Photon.MonoBehaviour
     public GameObject FindObject()
     {
         GameObject delObject = null;
-        Ray ray = new Ray(m_Camera.transform.position, m_Camera.transform.forward);
         Vector3 rayOrigin = m_Camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0f));
         RaycastHit hitInfo;
         StartCoroutine(ShotEffect());
@@ -220,7 +218,6 @@ public class PlayerGravyGun : Photon.MonoBehaviour
         }
         if (!GetObj && !PlayerSetup.s_PlayerHealth.isDead)
         {
-            Ray ray = new Ray(m_Camera.transform.position, m_Camera.transform.forward);
             RaycastHit hitInfo;
             Vector3 rayOrigin = m_Camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0f));
             StartCoroutine(ShotEffect());

@@ -446,8 +446,6 @@ public class PlayerSetup : Photon.MonoBehaviour
 		if (!Manager.Instance.single) {
 			m_objectSitDown.GetComponent<PhotonView> ().RPC ("ExitVechile", PhotonTargets.All, PhotonNetwork.playerName);
 		}
-		int num = m_CurrentWeapon++;
-		m_CurrentWeapon = num;
 		WeaponSet (m_CurrentWeapon);
 		s_PlayerHealth.SetSlider ();
 	}
@@ -488,8 +486,6 @@ public class PlayerSetup : Photon.MonoBehaviour
 		gameObject.transform.localEulerAngles = Vector3.up * m_objectSitDown.transform.eulerAngles.y;
 		gameObject.transform.localPosition = m_objectSitDown.transform.position - m_objectSitDown.transform.right * 3.25f + Vector3.up * 1.5f;
 
-		int num = m_CurrentWeapon++;
-		m_CurrentWeapon = num;
 		WeaponSet (m_CurrentWeapon);
 		s_SitDownItem = null;
 		s_PlayerHealth.SetSlider ();
@@ -541,8 +537,6 @@ public class PlayerSetup : Photon.MonoBehaviour
 		gameObject.transform.position = new Vector3(car.transform.position.x - 2f, car.transform.position.y, car.transform.position.z);
 		m_Rigidbody.velocity = carvelocity / 2;
 		b_ImDriver = false;
-		int num = m_CurrentWeapon++;
-		m_CurrentWeapon = num;
 		WeaponSet (m_CurrentWeapon);
 		s_PlayerHealth.SetSlider ();
 	}

@@ -15,9 +15,6 @@ public class WeaponMelle : WeaponFunction
 			RaycastHit hit;
 			if (Physics.Raycast(raycastRay, out hit, MelleSpecifitaion.Radious))
 			{
-				Vector3 point = hit.point;
-				GameObject hitObject = hit.collider.gameObject;
-
 				if (hit.transform.gameObject != transform.gameObject && hit.transform.tag == "Player")
 				{
 					ObjectDamage(hit,MelleSpecifitaion.Damage);

@@ -16,16 +16,14 @@ namespace BelvaLia.Controllers
 			// one's state.
 			if (engineValue == 0f)
 			{
-				ParticleSystem[] exhaust = Exhaust;
-				foreach (var item in exhaust)
+				foreach (var item in Exhaust)
 				{
 					item.gameObject.SetActive(false);
 				}
 			}
 			else if (!this.Exhaust[0].gameObject.activeSelf)
 			{
-				ParticleSystem[] exhaust = Exhaust;
-				foreach (var item in exhaust)
+				foreach (var item in Exhaust)
 				{
 					item.gameObject.SetActive(true);
 				}
