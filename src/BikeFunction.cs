@@ -28,7 +28,7 @@ public class BikeFunction : Transport
     public GameObject[] PlayerSkins;
     public GameObject PrefabPlayerSkins;
 
-    public Vector3 CameraTransformPivot = new Vector3(0f, 0f, 0f);
+    public Vector3 CameraTransformPivot = Vector3.zero;
 
     public GameObject SpawnSkin;
     public BikeAnimation BikeAnimation;

@@ -14,7 +14,7 @@ public class PhotonMultiplayer : MonoBehaviour
 	public ObscuredInt m_GameMode = 1;
 	public ObscuredInt m_GameMap = 1;
 	private ObscuredInt CurrentPlayersInRoom = 4;
-	private ObscuredInt CurrentPropsInRoom = 250;
+	private ObscuredInt CurrentPropsInRoom = RoomProperty.MaxPropsInt;
 	public ObscuredInt m_TimeDay = 1;
 	public ObscuredString versionPhoton;
 	//UI value//
@@ -332,7 +332,7 @@ public class PhotonMultiplayer : MonoBehaviour
 		{
 			GameObject newinfo = Instantiate(ServerInfo, transform.position, Quaternion.identity);
 			newinfo.transform.SetParent(ServerList.transform);
-			newinfo.transform.localScale = new Vector3(1, 1, 1);
+			newinfo.transform.localScale = Vector3.one;
 			ServerInfo _info = newinfo.GetComponent<ServerInfo>();
 			_info.NameServer.text = info.name;
 			_info.GameMode.text = GameModeInt((int)info.customProperties["C1"]);

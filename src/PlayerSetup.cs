@@ -851,7 +851,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 		{
 			if (PhotonNetwork.room != null && !PhotonNetwork.offlineMode) {
 				if (!s_PlayerHealth.isDead) {
-					if (RoomPropertyFunction.GetItemScore () < 250) {
+					if (RoomPropertyFunction.GetItemScore () < RoomProperty.MaxPropsInt) {
 						if ((nameObject [0] == 'P' && nameObject [1] == 'r' && nameObject [2] == 'o' && nameObject [3] == 'p' && nameObject [4] == 's')) {
 							ManagerSpawnObject (nameObject);
 						}
@@ -973,7 +973,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 		if (string.IsNullOrEmpty (nameObject) || !nameObject.StartsWith ("Props", System.StringComparison.Ordinal)) {
 			return;
 		}
-		if (RoomPropertyFunction.GetItemScore () >= 250) {
+		if (RoomPropertyFunction.GetItemScore () >= RoomProperty.MaxPropsInt) {
 			return;
 		}
 		SpawnObjectMasterClient (nameObject, objectPos, objectRot);
@@ -1070,16 +1070,16 @@ public class PlayerSetup : Photon.MonoBehaviour
 			int shans = UnityEngine.Random.Range (1, 100);
 			if (shans < 10) 
 			{
-				if (AppodealAds.Unity.Api.Appodeal.isLoaded (2)) {
-					AppodealAds.Unity.Api.Appodeal.show (2);
+				if (AppodealAds.Unity.Api.Appodeal.isLoaded (AppodealAds.Unity.Api.Appodeal.SKIPPABLE_VIDEO)) {
+					AppodealAds.Unity.Api.Appodeal.show (AppodealAds.Unity.Api.Appodeal.SKIPPABLE_VIDEO);
 					b_ReklamaReload = false;
 					StartCoroutine (RefreshReklama ());
 				}
 			} 
 			else 
 			{
-				if (AppodealAds.Unity.Api.Appodeal.isLoaded (1)) {
-					AppodealAds.Unity.Api.Appodeal.show (1);
+				if (AppodealAds.Unity.Api.Appodeal.isLoaded (AppodealAds.Unity.Api.Appodeal.INTERSTITIAL)) {
+					AppodealAds.Unity.Api.Appodeal.show (AppodealAds.Unity.Api.Appodeal.INTERSTITIAL);
 					b_ReklamaReload = false;
 					StartCoroutine (RefreshReklama ());
 				}

@@ -79,7 +79,7 @@ public class SaveAndLoad : MonoBehaviour
 
         for (int i = 0; i < objsSave.Count; i++)
         {
-            if (i >= 250)
+            if (i >= RoomProperty.MaxPropsInt)
             {
                 break;
             }

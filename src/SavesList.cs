@@ -57,8 +57,8 @@ public class SavesList : MonoBehaviour {
             load.name_Load.text = ReadStringWithoutPoint(obj.Name);
             goLoad.name = ReadStringWithoutPoint(obj.Name);
             goLoad.transform.SetParent(parentButton);
-            goLoad.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-            goLoad.transform.localPosition = new Vector3(0, 0, 0.0f);
+            goLoad.transform.localScale = Vector3.one;
+            goLoad.transform.localPosition = Vector3.zero;
 
             XmlTextReader reader = new XmlTextReader(folder + obj.Name);
             reader.XmlResolver = null;

@@ -196,7 +196,7 @@ namespace BelvaLia.PhysicsModel
 
         private Vector2 GetStableState()
         {
-            Vector2 state = new Vector2(0,0);
+            Vector2 state = Vector2.zero;
             if (hMove.y > 0)
             {
                 state.y = -Time.deltaTime;
