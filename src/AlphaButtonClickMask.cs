@@ -10,7 +10,7 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 	{
 		_image = GetComponent<Image>();
 		Texture2D tex = _image.sprite.texture;
-		var valid = false;
+		var invalid = false;
 		if (tex != null)
 		{
 			try
@@ -20,14 +20,14 @@ public class AlphaButtonClickMask : MonoBehaviour, ICanvasRaycastFilter
 			catch (UnityException e)
 			{
 				Debug.LogError(e.Message);
-				valid = true;
+				invalid = true;
 			}
 		}
 		else
 		{
-			valid = true;
+			invalid = true;
 		}
-		if (valid)
+		if (invalid)
 		{
 			Debug.LogError("This script need an Image with a readbale Texture2D to work.");
 		}

@@ -52,11 +52,11 @@ public class AppodelReklama : MonoBehaviour
     static public void showInterstetial10()
     {
         Debug.Log("ReklamaShow");
-        // Range's int upper bound is exclusive, so diz runs 1 to 99. Values 1 to 9 (about 9%) try
+        // Range's int upper bound is exclusive, so rndReklama runs 1 to 99. Values 1 to 9 (about 9%) try
         // the skippable video and the rest try the interstitial. If the chosen type isn't loaded,
         // nothing is shown and the other type isn't tried.
-        int diz = Random.Range(1, 100);
-        if (diz < 10)
+        int rndReklama = Random.Range(1, 100);
+        if (rndReklama < 10)
         {
             if (Appodeal.isLoaded(SkippableVideoAd))
             {

@@ -91,20 +91,20 @@ public class PhotonMultiplayer : MonoBehaviour
 	{
 		if (ObscuredPrefs.HasKey("Region2"))
 		{
-			int SVALUE = ObscuredPrefs.GetInt("Region2");
-			if (SVALUE == 1)
+			int region = ObscuredPrefs.GetInt("Region2");
+			if (region == 1)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, versionPhoton);
-			if (SVALUE == 2)
+			if (region == 2)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.us, versionPhoton);
-			if (SVALUE == 3)
+			if (region == 3)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.au, versionPhoton);
-			if (SVALUE == 4)
+			if (region == 4)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.asia, versionPhoton);
-			if (SVALUE == 5)
+			if (region == 5)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.jp, versionPhoton);
-			if (SVALUE == 6)
+			if (region == 6)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.sa, versionPhoton);
-			if (SVALUE == 7)
+			if (region == 7)
 				PhotonNetwork.ConnectToRegion(CloudRegionCode.cae, versionPhoton);
 		}
 		else
@@ -326,9 +326,9 @@ public class PhotonMultiplayer : MonoBehaviour
 			Destroy(o);
 		}
 		m_ServerList.Clear();
-		RoomInfo[] exampleArray;
-		exampleArray = PhotonNetwork.GetRoomList();
-		foreach (RoomInfo info in exampleArray)
+		RoomInfo[] rooms;
+		rooms = PhotonNetwork.GetRoomList();
+		foreach (RoomInfo info in rooms)
 		{
 			GameObject newinfo = Instantiate(ServerInfo, transform.position, Quaternion.identity);
 			newinfo.transform.SetParent(ServerList.transform);

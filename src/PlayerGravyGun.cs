@@ -94,8 +94,8 @@ public class PlayerGravyGun : Photon.MonoBehaviour
             {
                 if (!LeftCtrlb)
                 {                  
-                        float getaxs = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Mouse X");                        
-                        LookAngle += getaxs * PlayerSetup.s_RigidibodyFPSController.mouseLook.XSensitivity;
+                        float mouseX = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Mouse X");                        
+                        LookAngle += mouseX * PlayerSetup.s_RigidibodyFPSController.mouseLook.XSensitivity;
                         PointTransform.rotation = Quaternion.Slerp(PointTransform.rotation, Quaternion.Euler(PointTransform.eulerAngles.x, LookAngle, PointTransform.eulerAngles.z), 1000 / 100 * Time.deltaTime);                   
                 }
             }
@@ -183,8 +183,8 @@ public class PlayerGravyGun : Photon.MonoBehaviour
             Vector3 Normpos = (PointTransform.position - m_Camera.transform.position).normalized;
             float dis = distObject - dist;           
             dis = 2 * dis + Mathf.Pow(dis, 2) * dis.CompareTo(0);
-            Vector3 ffg =  Normpos * dis;
-            Locpos += ffg ;            
+            Vector3 distanceCorrection =  Normpos * dis;
+            Locpos += distanceCorrection ;            
             PointTransformRig.velocity = Locpos;
         }
     }

@@ -737,8 +737,8 @@ public class PlayerSetup : Photon.MonoBehaviour
 		bool b_Reload = anim.GetBool ("Reload_b");
 		AnimInString += b_Reload ? 2 : 1;
 
-		int b_SitDown = anim.GetInteger ("Body_SitdDownType_int");
-		AnimInString += b_SitDown;
+		int Int_SitDown = anim.GetInteger ("Body_SitdDownType_int");
+		AnimInString += Int_SitDown;
 
 
 		MyAnimationsSerialiseInt = int.Parse (AnimInString);

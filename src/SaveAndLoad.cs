@@ -73,9 +73,9 @@ public class SaveAndLoad : MonoBehaviour
 
         XmlDocument xDoc = new XmlDocument();
 
-        XmlNode sheets = xDoc.CreateElement(Application.loadedLevelName);
+        XmlNode xRoot = xDoc.CreateElement(Application.loadedLevelName);
 
-        xDoc.AppendChild(sheets);
+        xDoc.AppendChild(xRoot);
 
         for (int i = 0; i < objsSave.Count; i++)
         {
@@ -118,7 +118,7 @@ public class SaveAndLoad : MonoBehaviour
                     }
                 }
 
-                sheets.AppendChild(main);
+                xRoot.AppendChild(main);
 
 
 
