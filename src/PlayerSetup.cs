@@ -291,7 +291,7 @@ public class PlayerSetup : Photon.MonoBehaviour
 			yield break;
 		}
 		ItemFunctions itemFunctions = hit.transform.gameObject.GetComponent<ItemFunctions> ();
-		SitDownItem SitDownItem = itemFunctions.s_SitDownItem != null ? itemFunctions.s_SitDownItem : null;
+		SitDownItem SitDownItem = itemFunctions.s_SitDownItem;
 
 		if (itemFunctions.s_OpenDoor != null) {
 			StopCoroutine ("OpenOrCloseDoor");
